@@ -204,5 +204,11 @@ namespace AltaLix
         }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern IntPtr GetApiObject([In, MarshalAs(UnmanagedType.BStr)] string param, [In] ref Guid clsidIn, [In] ref Guid iidIn, [In] IntPtr pIn, [In] ref Guid clsidOut, [In] ref Guid iidOut);
+
+        public virtual extern bool CanWrite { get; set; }
+        public virtual extern bool Silent { get; set; }
+        public virtual extern Databases Databases { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        public virtual extern Database CurrentDatabase { [return: MarshalAs(UnmanagedType.Interface)] get; [param: MarshalAs(UnmanagedType.Interface)] set; }
+        public virtual extern string ProductVersion { [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 }

@@ -394,6 +394,10 @@ namespace AltaLix {
         [DispId(11)]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
         void Remove([InAttribute()] [MarshalAsAttribute(UnmanagedType.BStr)] string Name);
+
+        int Count { get; }
+        /// <summary>By name or by 1-based position.</summary>
+        SecurityGroup this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
     
     /// <summary>

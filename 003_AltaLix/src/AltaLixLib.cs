@@ -466,7 +466,8 @@ namespace AltaLix
         auFieldFolder        = 7,
         auFieldFormat        = 8,
         auFieldID            = 9,
-        auFieldFiled         = 10
+        auFieldFiled         = 10,
+        auFieldFileTitle     = 11
     }
 
     /// <summary>
@@ -698,7 +699,8 @@ namespace AltaLix
         auPosFirstChild    = 2,
         auPosLastChild     = 3,
         auPosPrevSibling   = 4,
-        auPosNextSibling   = 5
+        auPosNextSibling   = 5,
+        auPosSelf          = 6
     }
 
     /// <summary>
@@ -732,7 +734,8 @@ namespace AltaLix
         auSearchContents        = 0x01,
         auSearchProfiles        = 0x02,
         auSearchAnnotations     = 0x04,
-        auSearchAll             = 0x07
+        auSearchAll             = 0x07,
+        auSearchBoolean         = 0x08
     }
 
     /// <summary>

@@ -86,5 +86,31 @@ namespace AltaLix
         
         [DispId(0x42)]
         public virtual extern void AbortTransaction();
+
+        public virtual extern string Title { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        public virtual extern string Path { [return: MarshalAs(UnmanagedType.BStr)] get; }
+        public virtual extern string Password { [param: MarshalAs(UnmanagedType.BStr)] set; }
+        public virtual extern bool CanWrite { get; }
+        public virtual extern bool HasPassword { get; }
+        public virtual extern bool HasSecurityGroups { get; }
+        public virtual extern bool Encrypted { get; }
+        public virtual extern int BufferSize { get; set; }
+        public virtual extern bool CopyToContainers { get; set; }
+        public virtual extern bool CompressData { get; set; }
+        public virtual extern bool DisableRetrieve { get; set; }
+        public virtual extern bool DisablePrint { get; set; }
+        public virtual extern bool ForceAnnotation { get; set; }
+        public virtual extern int LastBuiltID { get; }
+        public virtual extern int BuiltDocCount { get; }
+        public virtual extern double BuiltDocSize { get; }
+        public virtual extern int LastUnbuiltID { get; }
+        public virtual extern int UnbuiltDocCount { get; }
+        public virtual extern double UnbuiltDocSize { get; }
+        public virtual extern int TracksWritten { get; }
+        public virtual extern Fields Fields { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        public virtual extern Item Root { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        public virtual extern SecurityGroups SecurityGroups { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        public virtual extern object IndexingMethods { [return: MarshalAs(UnmanagedType.Struct)] get; }
+        public virtual extern object LookupTables { [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 }

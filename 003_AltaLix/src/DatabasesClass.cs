@@ -28,5 +28,8 @@ namespace AltaLix
         
         [DispId(11)]
         public virtual extern void Remove([In, MarshalAs(UnmanagedType.BStr)] string Path);
+
+        public virtual extern int Count { get; }
+        public virtual extern Database this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

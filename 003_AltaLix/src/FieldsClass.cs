@@ -27,5 +27,8 @@ namespace AltaLix
         /// </summary>
         [DispId(11)]
         public virtual extern void Remove([In, MarshalAs(UnmanagedType.BStr)] string Name);
+
+        public virtual extern int Count { get; }
+        public virtual extern Field this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

@@ -145,5 +145,11 @@ namespace AltaLix
         void ReflectCopyFiles([In] bool bMirrorFlag);
         [DispId(94)] [return: MarshalAs(UnmanagedType.BStr)]
         string GetSystemFieldName([In] [MarshalAs(UnmanagedType.Interface)] Database pDatabase, [In] int Field);
+
+        bool CanWrite { get; set; }
+        bool Silent { get; set; }
+        Databases Databases { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        Database CurrentDatabase { [return: MarshalAs(UnmanagedType.Interface)] get; [param: MarshalAs(UnmanagedType.Interface)] set; }
+        string ProductVersion { [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 }

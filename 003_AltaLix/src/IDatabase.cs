@@ -104,5 +104,33 @@ namespace AltaLix
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(66)]
         void AbortTransaction();
+
+        string Title { [return: MarshalAs(UnmanagedType.BStr)] get; [param: MarshalAs(UnmanagedType.BStr)] set; }
+        string Path { [return: MarshalAs(UnmanagedType.BStr)] get; }
+        string Password { [param: MarshalAs(UnmanagedType.BStr)] set; }
+        bool CanWrite { get; }
+        bool HasPassword { get; }
+        bool HasSecurityGroups { get; }
+        bool Encrypted { get; }
+        int BufferSize { get; set; }
+        bool CopyToContainers { get; set; }
+        bool CompressData { get; set; }
+        bool DisableRetrieve { get; set; }
+        bool DisablePrint { get; set; }
+        bool ForceAnnotation { get; set; }
+        int LastBuiltID { get; }
+        int BuiltDocCount { get; }
+        double BuiltDocSize { get; }
+        int LastUnbuiltID { get; }
+        int UnbuiltDocCount { get; }
+        double UnbuiltDocSize { get; }
+        int TracksWritten { get; }
+        Fields Fields { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        Item Root { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        SecurityGroups SecurityGroups { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        /// <summary>The names of the indexing methods, as an array of strings.</summary>
+        object IndexingMethods { [return: MarshalAs(UnmanagedType.Struct)] get; }
+        /// <summary>The names of the lookup tables, as an array of strings.</summary>
+        object LookupTables { [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 }

@@ -31,5 +31,9 @@ namespace AltaLix
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(11)]
         void Remove([MarshalAs(UnmanagedType.BStr), In] string Path);
+
+        int Count { get; }
+        /// <summary>By path or by 1-based position.</summary>
+        Database this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

@@ -33,5 +33,9 @@ namespace AltaLix
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(11)]
         void Remove([MarshalAs(UnmanagedType.BStr), In] string Name);
+
+        int Count { get; }
+        /// <summary>By name or by 1-based position.</summary>
+        Field this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

@@ -396,6 +396,9 @@ namespace AltaLix
 		[DispId(21)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		void DisplayResults();
+
+		Results Results { [return: MarshalAs(UnmanagedType.Interface)] get; }
+		AuSearchTypeEnum SearchType { get; set; }
 	}
 
 	/// <summary>
@@ -448,5 +451,9 @@ namespace AltaLix
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 		IEnumerator GetEnumerator();
+
+		int Count { get; }
+		/// <summary>The result sets are numbered from 1.</summary>
+		Result this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
 	}
 }

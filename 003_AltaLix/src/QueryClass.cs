@@ -86,5 +86,8 @@ namespace AltaLix
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(21)]
         public virtual extern void DisplayResults();
+
+        public virtual extern Results Results { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        public virtual extern AuSearchTypeEnum SearchType { get; set; }
     }
 }

@@ -21,5 +21,8 @@ namespace AltaLix
 		[return: MarshalAs(UnmanagedType.CustomMarshaler, 
 			 MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         public virtual extern IEnumerator GetEnumerator();
+
+        public virtual extern int Count { get; }
+        public virtual extern Result this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

@@ -39,5 +39,8 @@ namespace AltaLix
         [MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(11)]
         public virtual extern void Remove([In, MarshalAs(UnmanagedType.BStr)] string Name);
+
+        public virtual extern int Count { get; }
+        public virtual extern SecurityGroup this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 }

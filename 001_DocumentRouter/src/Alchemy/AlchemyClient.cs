@@ -3659,7 +3659,7 @@ namespace Alchemy
                             {
                                 if( !pItem.IsFolder )
                                 {
-                                    pItem = pItem.Navigate(AuPosEnum.auPosNextPeer); //Navigate movenext
+                                    pItem = pItem.Navigate(AuPosEnum.auPosNextSibling); //Navigate movenext
                                 }
                                 else
                                 {
@@ -3670,7 +3670,7 @@ namespace Alchemy
                                         bFolderFound = true;
                                     }
                                     else
-                                        pItem = pItem.Navigate(AuPosEnum.auPosNextPeer); //Navigate movenext
+                                        pItem = pItem.Navigate(AuPosEnum.auPosNextSibling); //Navigate movenext
                                 }
                             }
                         }
@@ -3751,7 +3751,7 @@ namespace Alchemy
                         {
                             if( pItem.IsFolder )
                             {
-                                pItem = pItem.Navigate(AuPosEnum.auPosNextPeer); //Navigate movenext
+                                pItem = pItem.Navigate(AuPosEnum.auPosNextSibling); //Navigate movenext
                             }
                             else
                             {
@@ -3765,7 +3765,7 @@ namespace Alchemy
                                     nSkipCounter--;
                                 }
 
-                                pItem = pItem.Navigate(AuPosEnum.auPosNextPeer); //Navigate movenext
+                                pItem = pItem.Navigate(AuPosEnum.auPosNextSibling); //Navigate movenext
                             }
                         }
                     }
@@ -3801,7 +3801,7 @@ namespace Alchemy
 
             // Children are visited in tree order through peer navigation, so the list follows the
             // order shown in the archive.
-            for( pItem = pItem.Navigate(AuPosEnum.auPosFirstChild); pItem != null; pItem = pItem.Navigate(AuPosEnum.auPosNextPeer) )
+            for( pItem = pItem.Navigate(AuPosEnum.auPosFirstChild); pItem != null; pItem = pItem.Navigate(AuPosEnum.auPosNextSibling) )
             {
                 // Only direct child folders are added. The list is appended to, not cleared.
                 if( pItem.IsFolder )
@@ -5839,7 +5839,7 @@ namespace Alchemy
         /// </summary>
         public bool PutFieldValue( ref Item pItem, string szFieldName, string szFieldValue )
         {
-        	AuDataTypeEnum nType = AuDataTypeEnum.auDataString;
+        	AuDataTypeEnum nType = AuDataTypeEnum.auDataText;
 
             try
             {
@@ -5866,7 +5866,7 @@ namespace Alchemy
 				// other types get null.
 				if (szTmpFieldValue == null || szTmpFieldValue == "")
 				{
-					if (pDataType == AuDataTypeEnum.auDataString)
+					if (pDataType == AuDataTypeEnum.auDataText)
 					{
 						// Unable to remove an indexed value correctly, a dummy zero-char \0 is used
 		                string value = pItem.Database.Fields[szFieldName].LookupTable;
@@ -5898,7 +5898,7 @@ namespace Alchemy
 				}
 				switch(pDataType)
 				{
-					case AuDataTypeEnum.auDataString:
+					case AuDataTypeEnum.auDataText:
 						pItem.set_Field(szFieldName, szFieldValue.ToString());
 						break;
 					case AuDataTypeEnum.auDataInteger:
@@ -5915,7 +5915,7 @@ namespace Alchemy
 						// dropped.
 						pItem.set_Field(szFieldName, DateTime.Parse(szFieldValue).Date);
 						break;
-					case AuDataTypeEnum.auDataDateTime:
+					case AuDataTypeEnum.auDataTimestamp:
 						pItem.set_Field(szFieldName, DateTime.Parse(szFieldValue));
 						break;
 				}
@@ -6056,7 +6056,7 @@ namespace Alchemy
                     }
                     else
                     {
-                        pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextPeer);
+                        pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextSibling);
                     }
                 }
 
@@ -6065,7 +6065,7 @@ namespace Alchemy
                     // The new document is placed right after the old one. The old one then goes
                     // under the new one as its first child, and the old one's children follow as
                     // last children, so the new document becomes the compound head.
-                    pDestItem.Move(pItemSrc, AuPosEnum.auPosNextPeer);
+                    pDestItem.Move(pItemSrc, AuPosEnum.auPosNextSibling);
                     
                     //Move childs from old doc to new doc
                     pItemSrc.Move(pDestItem, AuPosEnum.auPosFirstChild);
@@ -6135,7 +6135,7 @@ namespace Alchemy
                     }
 
                     if( !bMoveToNextPeer )
-                        pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextPeer);
+                        pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextSibling);
 
                 }
 
@@ -6165,7 +6165,7 @@ namespace Alchemy
                                 }
                             }
 
-                            pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextPeer);
+                            pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextSibling);
                         }
 
 
@@ -6188,7 +6188,7 @@ namespace Alchemy
                                 }
 
                                 if( !bMoveToNextPeer )
-                                    pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextPeer);
+                                    pItemSrc = pItemSrc.Navigate(AuPosEnum.auPosNextSibling);
 
                             }
                         }

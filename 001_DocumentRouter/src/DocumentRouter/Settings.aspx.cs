@@ -1210,7 +1210,7 @@ namespace DocumentRouter {
 
 				if(drrows.Length == 0) {
 					//Field not there, set it
-					if (!alchclient.AddDatabaseField(sDatabasePath, sendToField, AuDataTypeEnum.auDataTypeText )) {
+					if (!alchclient.AddDatabaseField(sDatabasePath, sendToField, AuDataTypeEnum.auDataText )) {
 						SetError("Error adding field: " + alchclient.GetError());
 						return;
 					}
@@ -1232,7 +1232,7 @@ namespace DocumentRouter {
 				if(drrows.Length == 0)
 				{
 					//Field not there, set it
-					if (!alchclient.AddDatabaseField( sDatabasePath, sendDateField, AuDataTypeEnum.auDataTypeDate )) {
+					if (!alchclient.AddDatabaseField( sDatabasePath, sendDateField, AuDataTypeEnum.auDataDate )) {
 						SetError("Error adding field: " + alchclient.GetError());
 						return;
 					}
@@ -1251,7 +1251,7 @@ namespace DocumentRouter {
 
 				if(drrows.Length == 0) {
 					//Field not there, set it
-					if (!alchclient.AddDatabaseField( sDatabasePath, readDateField, AuDataTypeEnum.auDataTypeDate )) {
+					if (!alchclient.AddDatabaseField( sDatabasePath, readDateField, AuDataTypeEnum.auDataDate )) {
 						SetError("Error adding field: " + alchclient.GetError());
 						return;
 					}
