@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 
 using AuServerApi;
 
-using StaticWebAlchemyClient = Alchemy.StaticWebAlchemyClient;
 using AlchemyClient = Alchemy.AlchemyClient;
 
 namespace BusinessLogicLibrary

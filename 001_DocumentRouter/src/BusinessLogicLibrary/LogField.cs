@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Xml.XPath;
 
 using AuServerApi;
-using Encryption;
 
 namespace BusinessLogicLibrary
 {

@@ -7,7 +7,6 @@ using System.IO;
 using AltaLix;
 using AuServerApi;
 
-using StaticWebAlchemyClient = Alchemy.StaticWebAlchemyClient;
 using AlchemyClient = Alchemy.AlchemyClient;
 using System.Diagnostics;
 
@@ -678,7 +677,7 @@ namespace BusinessLogicLibrary
 
             string folderName = Path.GetDirectoryName(sFile);
             string fileNameWithoutExtenstion = Path.GetFileNameWithoutExtension(sFile);
-            string[] files = Directory.GetFiles(folderName, fileNameWithoutExtenstion + "*.xml", AltaLix.TopDirectoryOnly);
+            string[] files = Directory.GetFiles(folderName, fileNameWithoutExtenstion + "*.xml", SearchOption.TopDirectoryOnly);
 
             return files;
         }

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 using BusinessLogicLibrary;
-using Encryption;
 
 using System.Text;
 using TopMenu;

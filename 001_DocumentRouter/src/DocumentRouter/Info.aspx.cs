@@ -9,7 +9,6 @@ using System.IO;
 using System.Xml.XPath;
 using System.ComponentModel;
 
-using Microsoft.Web.UI.WebControls;
 
 using BusinessLogicLibrary;
 using AuServerApi;

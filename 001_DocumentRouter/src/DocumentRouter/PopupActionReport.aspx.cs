@@ -7,7 +7,6 @@ using System.Data;
 using System.Xml.XPath;
 using System.ComponentModel;
 
-using Microsoft.Web.UI.WebControls;
 
 using BusinessLogicLibrary;
 using AuServerApi;

@@ -4,8 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using LoadArchiveDocs.Macros;
-using LoadArchiveDocs.IAmMessenger;
 using Alchemy;
 
 namespace MyAlchemy
