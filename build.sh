@@ -4,6 +4,9 @@ set -e
 cd "$(dirname "$0")"
 need=()
 command -v mono >/dev/null || need+=(mono-complete)
+command -v fastcgi-mono-server4 >/dev/null || need+=(mono-fastcgi-server4)
+command -v nginx >/dev/null || need+=(nginx-light)
+/usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || need+=(python3-aiosmtpd)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
