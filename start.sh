@@ -39,6 +39,14 @@ export SIGNIN_USERS="$ROOT/stubs/SignIn/users.txt"
 export MONO_IOMAP=all
 export MONO_EVENTLOG_TYPE="local:$RUN/eventlog"
 
+# The key file of the encryption that the site and the pool service share: Encryption reads
+# Environment.SystemDirectory + "/AuWSes.blb", and SystemDirectory is empty under Mono.
+[ -f /AuWSes.blb ] || head -c 64 /dev/urandom > /AuWSes.blb
+
+# The pool service stand-in answers which archives each user may use.
+mono stubs/PoolManager/Host/bin/Debug/net48/PoolManagerHost.exe "$POOL_PORT" > "$RUN/logs/pool.log" 2>&1 &
+pids+=($!)
+
 # The mail sink keeps each mail it receives as a file in $RUN/mail (a Maildir).
 /usr/bin/python3 -m aiosmtpd -n -l "127.0.0.1:$SMTP_PORT" -c aiosmtpd.handlers.Mailbox "$RUN/mail" > "$RUN/logs/mail.log" 2>&1 &
 pids+=($!)

@@ -124,10 +124,11 @@ namespace LORROTEC.Alchemy.Platform.Support
                 effectiveKey = Encoder.GetString(effectiveData);
 
                 // Create a key to encrypt both the key and the message, both
-                // derived from the key initialization file.
-                PasswordDeriveBytes derivedBytes = new PasswordDeriveBytes(effectiveKey, EFFECTIVE_SALT);
-
-                _rc2.Key = derivedBytes.CryptDeriveKey(ALGORITHM_NAME, ALGORITHM_HASHNAME, EFFECTIVE_KEY_SIZE, EFFECTIVE_IV);
+                // derived from the key initialization file: as CryptDeriveKey derives it for RC2, MD5,
+                // 40 bits and no salt (which Mono cannot call), the leading bytes of the MD5 hash of the key text.
+                byte[] key = new byte[EFFECTIVE_KEY_SIZE / 8];
+                Array.Copy(HashAlgorithm.Create(ALGORITHM_HASHNAME).ComputeHash(Encoding.UTF8.GetBytes(effectiveKey)), key, key.Length);
+                _rc2.Key = key;
                 _rc2.IV = EFFECTIVE_IV;
             }
             catch (Exception ex)

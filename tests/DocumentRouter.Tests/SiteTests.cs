@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace DocumentRouter.Tests
@@ -23,6 +25,22 @@ namespace DocumentRouter.Tests
             var response = new Browser("DOCROUTER\\onbekend", "geheim").Get("Default.aspx");
             Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
             Assert.Contains("Basic", response.Headers.WwwAuthenticate.ToString());
+        }
+    
+        /// <summary>The archives the pool service grants the user, as Info.aspx lists them.</summary>
+        private static string[] GrantedArchives(string user)
+        {
+            var browser = new Browser("DOCROUTER\\" + user, user);
+            Assert.Equal(HttpStatusCode.OK, browser.Get("Info.aspx").StatusCode);
+            return Regex.Matches(browser.Page, @"Web Database</td><td[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        [Fact]
+        public void EachUserGetsTheArchivesThatItsRolesGrant()
+        {
+            Assert.Equal(new[] { "Inkomende post", "Archief" }, GrantedArchives("jan"));
+            Assert.Equal(new[] { "Inkomende post" }, GrantedArchives("marie"));
+            Assert.Equal(new[] { "No Databases returned" }, GrantedArchives("gast"));
         }
     }
 }
