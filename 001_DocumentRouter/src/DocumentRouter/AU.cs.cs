@@ -117,8 +117,7 @@ namespace DocumentRouter
 			    case CtrlTypeEnum.CtrlDateTime:
 				    Dorlator.WebControls.CCDateTimeTextBox datetime = new Dorlator.WebControls.CCDateTimeTextBox();
 				    // This kind is always read-only, whatever bCanEditValue was. The ReadOnly
-				    // setter never reaches it either, because its default branch casts to
-				    // CCDefaultTextBox.
+				    // setter leaves it so.
 				    datetime.ReadOnly = true;
 				    datetime.Width = 200;
 				    control = datetime;
@@ -220,8 +219,9 @@ namespace DocumentRouter
 					case CtrlTypeEnum.CtrlCheckBox:
 						((CheckBox)control).Enabled = !bReadOnly;
 						break;
-					// Any kind without a case of its own, CtrlDateTime included, is treated as a
-					// CCDefaultTextBox here.
+					case CtrlTypeEnum.CtrlDateTime:
+						break;
+					// Any kind without a case of its own is treated as a CCDefaultTextBox here.
 					default:
 						((Dorlator.WebControls.CCDefaultTextBox)control).ReadOnly = bReadOnly;
 						break;
@@ -263,6 +263,7 @@ namespace DocumentRouter
 					case CtrlTypeEnum.CtrlCombo:
 					case CtrlTypeEnum.CtrlComboRad:
 					case CtrlTypeEnum.CtrlCheckBox:
+					case CtrlTypeEnum.CtrlDateTime:
 						break;
 					default:
 						((Dorlator.WebControls.CCDefaultTextBox)control).DefaultValue = m_DefaultValue;

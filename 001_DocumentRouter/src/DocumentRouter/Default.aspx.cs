@@ -76,6 +76,11 @@ namespace DocumentRouter
                 string sError = "";
                 string deleteBy = BLSA_SessionManager.GetUserFullName(this.Page);
                 if (string.IsNullOrEmpty(deleteBy)) deleteBy = BLSA_SessionManager.GetUsername(this.Page);
+                // Logged while the item still exists: the log line records its title and location.
+                if (!LogManager.AddLogAction(this.Page, "Delete document", "", "", GetSrcItemDBPath(), GetSelectedItemID(), null))
+                {
+                    this.SetError("Fout met toevoegen log regel", LogManager.GetError());
+                }
                 if (!BLDM_DocumentManager.DeleteDocumentItem(this, GetSrcItemDBPath(), Convert.ToInt32(GetSelectedItemID()), ref sError, " [Deleted by " + deleteBy+ "]"))
                 {
                     if (sError != string.Empty)
@@ -83,10 +88,6 @@ namespace DocumentRouter
                         this.SetError("Kan document niet verwijderen, probeer het later nogmaals.", sError);
                     }
                     return;
-                }
-                if (!LogManager.AddLogAction(this.Page, "Delete document", "", "", GetSrcItemDBPath(), GetSelectedItemID(), null))
-                {
-                    this.SetError("Fout met toevoegen log regel", LogManager.GetError());
                 }
                 if (SelectedNextItem(true))
                 {
@@ -543,26 +544,25 @@ namespace DocumentRouter
         }
 
         /// <summary>
-        /// Errors and warnings are turned into client pop-ups after rendering. An error hides any
-        /// warning. Backslashes are doubled and the text is HTML-encoded so it fits inside the
+        /// Errors and warnings are turned into client pop-ups before the page is rendered. An error
+        /// hides any warning. Backslashes are doubled and the text is HTML-encoded so it fits inside the
         /// quoted script string.
         /// </summary>
         protected override void Render(HtmlTextWriter output)
         {
-            base.Render(output);
             if (this.lblError.Visible)
             {
                 TopMenu.JavaScripts jv = new TopMenu.JavaScripts();
                 string sErrorText = this.Page.Server.HtmlEncode(this.lblError.Text).Replace("\n", "<br />").Replace("\r", "");
                 ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "ErrorPopup", "alert('" + sErrorText.Replace("\\", "\\\\") + "');", true);
-                return;
             }
-            if (sWarning != "")
+            else if (sWarning != "")
             {
                 TopMenu.JavaScripts jv = new TopMenu.JavaScripts();
                 string sWarningText = this.Page.Server.HtmlEncode(this.sWarning).Replace("\n", "<br />").Replace("\r", "");
                 ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), "WarningPopup", "radalert('" + sWarningText.Replace("\\", "\\\\") + "');", true);
             }
+            base.Render(output);
         }
 
         /// <summary>
