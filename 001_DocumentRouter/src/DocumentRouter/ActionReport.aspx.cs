@@ -249,7 +249,6 @@ namespace DocumentRouter
 
         protected override void Render(HtmlTextWriter output)
         {
-            base.Render(output);
             //Check for error from previous page
             if (lblError.Visible)
             {
@@ -265,6 +264,7 @@ namespace DocumentRouter
                 string sText = Page.Server.HtmlEncode(sWarning).Replace("\n", "<br />").Replace("\r", "");
                 ScriptManager.RegisterClientScriptBlock(Page, Page.GetType(), "WarningPopup", "radalert('" + sText.Replace("\\", "\\\\") + "');", true);
             }
+            base.Render(output);
         }
 
         #region Errorhandling

@@ -479,7 +479,7 @@ namespace DocumentRouter {
 		private String GetHelp(String sTitle) {
 			try {
 				String sHelp = "";
-				XMLSettings xs = new XMLSettings(MapPath("./Data/Help.xml"));
+				XMLSettings xs = new XMLSettings(MapPath("~/Data/Help.xml"));
 				sHelp = xs.ReadValue("Settings", sTitle, null);
 				if (sHelp == null) {
 					// No help is available yet

@@ -111,3 +111,23 @@ function OnClientSelectedIndexChanged(sender, args) {
 
 function OnClientDropDownOpening(sender, args) {
 }
+
+// Opens the details of action log line id; the link itself does not post back.
+function ShowPopupActionReport(id) {
+    window.open("PopupActionReport.aspx?logID=" + id, "PopupActionReport", "width=600,height=500,scrollbars=yes,resizable=yes");
+    return false;
+}
+
+// UploadProfile, in its frame on UploadPage: shows its error, and hands the chosen archive, folder
+// and profile values over to UploadPage, which posts them with the file.
+function UploadProfileLoaded() {
+    var error = document.getElementById("HiddenError");
+    if (error && error.value != "") alert(error.value);
+    var database = document.getElementById("HiddenDatabase");
+    if (!database || database.value == "" || window.parent == window) return;
+    var upload = window.parent.document;
+    upload.getElementById("DatabaseHidden").value = database.value;
+    upload.getElementById("DBPathIDHidden").value = document.getElementById("HiddenDBPath").value;
+    upload.getElementById("ProfilesHidden").value = document.getElementById("HiddenProfiles").value;
+    upload.forms[0].submit();
+}
