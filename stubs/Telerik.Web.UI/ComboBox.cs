@@ -99,10 +99,12 @@ namespace Telerik.Web.UI
         {
             if (AllowCustomText)
                 return;
+            // Without a selected item, the item showing the combo's text is the selected one.
+            int selected = SelectedIndex >= 0 ? SelectedIndex : items.FindIndex(item => item.Text == Text);
             for (int i = 0; i < items.Count; i++)
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Value, items[i].Value);
-                if (i == SelectedIndex)
+                if (i == selected)
                     writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
                 writer.RenderBeginTag(HtmlTextWriterTag.Option);
                 writer.WriteEncodedText(items[i].Text);
