@@ -49,11 +49,19 @@ namespace AltaLix
             options[Section + "\n" + Entry] = Value;
         }
 
-        /// <summary>Reads an options file of [Section] and Entry=Value lines; "" names no file.</summary>
+        /// <summary>
+        /// Reads an options file of [Section] and Entry=Value lines. "" names this machine's options
+        /// file, AlchemyOptions.ini in the ALCHEMY_SERVER folder, when there is one. The databases
+        /// its [Databases] section lists are the ones available here: they are opened.
+        /// </summary>
         public virtual void LoadOptionsFile(string Path = "")
         {
             if (Path.Length == 0)
-                return;
+            {
+                Path = System.IO.Path.Combine(Environment.GetEnvironmentVariable("ALCHEMY_SERVER") ?? "", "AlchemyOptions.ini");
+                if (!File.Exists(Path))
+                    return;
+            }
             string section = "";
             foreach (string line in File.ReadAllLines(Path))
             {
@@ -61,6 +69,8 @@ namespace AltaLix
                 int equals = text.IndexOf('=');
                 if (text.StartsWith("[") && text.EndsWith("]"))
                     section = text.Substring(1, text.Length - 2);
+                else if (equals > 0 && section == "Databases")
+                    databases.Add(text.Substring(equals + 1).Trim());
                 else if (equals > 0)
                     PutOptionsString(section, text.Substring(0, equals).Trim(), text.Substring(equals + 1).Trim());
             }
