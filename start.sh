@@ -20,7 +20,7 @@ trap stop EXIT
 trap 'exit 0' INT TERM
 
 rm -rf "$RUN"
-mkdir -p "$RUN/site/bin" "$RUN/AlchemyWeb/bin" "$RUN/mail" "$RUN/eventlog" "$RUN/logs"
+mkdir -p "$RUN/site/bin" "$RUN/AlchemyWeb/bin" "$RUN/mail/tmp" "$RUN/mail/new" "$RUN/mail/cur" "$RUN/eventlog" "$RUN/logs"
 # The site: the web root without its sources, the assemblies, and the stand-ins in place of what
 # these machines lack (the archive engine stand-in replaces the interop build).
 cp -r 001_DocumentRouter/src/. "$RUN/site/"
@@ -30,7 +30,7 @@ cp stubs/AltaLix/bin/Debug/net48/Interop.AltaLix.dll "$RUN/site/bin/"
 cp stubs/AlchemyWeb/*.aspx stubs/AlchemyWeb/web.config "$RUN/AlchemyWeb/"
 cp stubs/AltaLix/bin/Debug/net48/Interop.AltaLix.dll stubs/SignIn/bin/Debug/net48/SignIn.dll "$RUN/AlchemyWeb/bin/"
 cp -r stubs/AlchemyServer "$RUN/server"
-sed -i "s/localhost:8080/localhost:$PORT/g" "$RUN/site/Data/auSettings.xml"
+sed -i "s/localhost:8080/localhost:$PORT/g; s|/tmp/documentrouter/export|$RUN/export|" "$RUN/site/Data/auSettings.xml"
 sed -i "s/port=\"2525\"/port=\"$SMTP_PORT\"/" "$RUN/site/web.config"
 sed -i "s/localhost:8086/localhost:$POOL_PORT/" "$RUN/site/Data/RemotingClient.exe.Config"
 

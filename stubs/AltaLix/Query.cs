@@ -110,7 +110,10 @@ namespace AltaLix.StandIn
             Match comparison = Regex.Match(condition, @"^(<=|>=|<>|<|>|=)\s*(.*)$");
             if (comparison.Success)
             {
-                int order = Compare(field, stored, comparison.Groups[2].Value.Trim());
+                int? compared = Compare(field, stored, comparison.Groups[2].Value.Trim());
+                if (compared == null)
+                    return false;
+                int order = compared.Value;
                 switch (comparison.Groups[1].Value)
                 {
                     case "<": return order < 0;
@@ -135,20 +138,27 @@ namespace AltaLix.StandIn
             return Words(condition).All(words.Contains);
         }
 
-        /// <summary>Compares a field's value with an operand of its type; an empty date is day 0 (30-12-1899), an empty number 0.</summary>
-        private static int Compare(EngineField field, object stored, string operand)
+        /// <summary>
+        /// Compares a field's value with an operand of its type; an empty date is day 0 (30-12-1899),
+        /// an empty number 0. Null when the operand is not of the field's type: nothing matches it.
+        /// </summary>
+        private static int? Compare(EngineField field, object stored, string operand)
         {
             bool empty = stored == null || stored.ToString().Length == 0;
             switch (field.DataType)
             {
                 case AuDataTypeEnum.auDataDate:
                 case AuDataTypeEnum.auDataTimestamp:
-                    DateTime date = empty ? DateTime.FromOADate(0) : (DateTime)stored;
-                    return date.CompareTo(DateTime.Parse(operand, CultureInfo.CurrentCulture));
+                    DateTime date;
+                    if (!DateTime.TryParse(operand, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
+                        return null;
+                    return (empty ? DateTime.FromOADate(0) : (DateTime)stored).CompareTo(date);
                 case AuDataTypeEnum.auDataInteger:
                 case AuDataTypeEnum.auDataFloat:
-                    double number = empty ? 0 : Convert.ToDouble(stored, CultureInfo.InvariantCulture);
-                    return number.CompareTo(double.Parse(operand, CultureInfo.CurrentCulture));
+                    double number;
+                    if (!double.TryParse(operand, NumberStyles.Float, CultureInfo.CurrentCulture, out number))
+                        return null;
+                    return (empty ? 0 : Convert.ToDouble(stored, CultureInfo.InvariantCulture)).CompareTo(number);
                 default:
                     return string.Compare(empty ? "" : stored.ToString(), operand, StringComparison.OrdinalIgnoreCase);
             }

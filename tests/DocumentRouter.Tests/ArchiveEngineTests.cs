@@ -80,7 +80,7 @@ namespace DocumentRouter.Tests
         public void ProfileSearchesMatchWordsWildcardsDatesAndEmptyFields()
         {
             Assert.Equal(new[] { "Offerte Bouwbedrijf Jansen" }, Found(ArchiveFixture.Inbox, "Afzender", "jansen").ToArray());
-            Assert.Equal(new[] { "Jaarverslag 2025", "Aanvraag subsidie" }, Found(ArchiveFixture.Inbox, "Afzender", "*utrecht*").ToArray());
+            Assert.Equal(new[] { "Uitnodiging vergadering", "Jaarverslag 2025", "Aanvraag subsidie" }, Found(ArchiveFixture.Inbox, "Afzender", "*utrecht*").ToArray());
             Assert.Equal(new[] { "Klacht levering" }, Found(ArchiveFixture.Inbox, "Ontvangen", "> 2026-11-10").ToArray());
             // An empty date counts as day 0; "not *" finds built documents only.
             Assert.Contains("Aanvraag subsidie", Found(ArchiveFixture.Inbox, "Gelezen op", "< 1900-01-01").Cast<string>());

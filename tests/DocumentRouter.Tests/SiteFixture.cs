@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -68,18 +69,75 @@ namespace DocumentRouter.Tests
     public class Browser
     {
         private readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        private string url;
         public string Page { get; private set; }
 
         public Browser(string user, string password)
         {
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)));
+            client.DefaultRequestHeaders.UserAgent.ParseAdd("DocumentRouter.Tests");
+        }
+
+        private HttpResponseMessage Read(HttpResponseMessage response)
+        {
+            url = response.RequestMessage.RequestUri.ToString();
+            Page = response.Content.ReadAsStringAsync().Result;
+            return response;
         }
 
         public HttpResponseMessage Get(string page)
         {
-            HttpResponseMessage response = client.GetAsync(SiteFixture.Url(page)).Result;
-            Page = response.Content.ReadAsStringAsync().Result;
-            return response;
+            return Read(client.GetAsync(page.StartsWith("http") ? page : SiteFixture.Url(page)).Result);
+        }
+
+        /// <summary>The form's fields as the browser sends them: hidden and text inputs, checked boxes, the selected options.</summary>
+        public Dictionary<string, string> Fields()
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(Page, "<input[^>]*>"))
+            {
+                string type = Attribute(input.Value, "type"), name = Attribute(input.Value, "name");
+                if (name != null && (type == "hidden" || type == "text" || (type == "checkbox" && input.Value.Contains("checked"))))
+                    fields[name] = Attribute(input.Value, "value") ?? (type == "checkbox" ? "on" : "");
+            }
+            foreach (Match select in Regex.Matches(Page, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                if (!option.Success)
+                    option = Regex.Match(select.Groups[2].Value, "<option value=\"([^\"]*)\"");
+                if (option.Success)
+                    fields[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(option.Groups[1].Value);
+            }
+            foreach (Match area in Regex.Matches(Page, "<textarea name=\"([^\"]*)\"[^>]*>([^<]*)</textarea>"))
+                fields[WebUtility.HtmlDecode(area.Groups[1].Value)] = WebUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
+            return fields;
+        }
+
+        private static string Attribute(string tag, string name)
+        {
+            Match match = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+            return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
+        }
+
+        /// <summary>Posts the page back with its fields, changed by the pairs given (name, value, name, value...).</summary>
+        public HttpResponseMessage Post(params string[] changes)
+        {
+            Dictionary<string, string> fields = Fields();
+            for (int i = 0; i + 1 < changes.Length; i += 2)
+                fields[changes[i]] = changes[i + 1];
+            return Read(client.PostAsync(url, new FormUrlEncodedContent(fields)).Result);
+        }
+
+        public HttpResponseMessage Click(string button, params string[] changes)
+        {
+            var all = new List<string>(changes) { button + ".x", "1", button + ".y", "1", button, "1" };
+            return Post(all.ToArray());
+        }
+
+        public HttpResponseMessage PostBack(string target, string argument, params string[] changes)
+        {
+            var all = new List<string>(changes) { "__EVENTTARGET", target, "__EVENTARGUMENT", argument };
+            return Post(all.ToArray());
         }
 
         /// <summary>The text of the element with this id.</summary>
@@ -87,6 +145,16 @@ namespace DocumentRouter.Tests
         {
             Match match = Regex.Match(Page, "id=\"" + id + "\"[^>]*>([^<]*)<");
             return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
+        }
+
+        /// <summary>The options (value, text) of the select list with this name.</summary>
+        public List<KeyValuePair<string, string>> Options(string name)
+        {
+            var options = new List<KeyValuePair<string, string>>();
+            Match select = Regex.Match(Page, "<select name=\"" + Regex.Escape(name) + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
+            foreach (Match option in Regex.Matches(select.Groups[1].Value, "<option[^>]*value=\"([^\"]*)\"[^>]*>\\s*([^<]*?)\\s*</option>"))
+                options.Add(new KeyValuePair<string, string>(WebUtility.HtmlDecode(option.Groups[1].Value), WebUtility.HtmlDecode(option.Groups[2].Value)));
+            return options;
         }
     }
 }

@@ -17,7 +17,7 @@
     </asp:TableRow>
     <asp:TableRow>
         <asp:TableCell>
-            <asp:DataGrid ID="dgDocs" runat="server" AutoGenerateColumns="False" AllowPaging="True" PageSize="15" Width="100%" CssClass="Docs"
+            <asp:DataGrid ID="dgDocs" runat="server" AutoGenerateColumns="False" AllowPaging="True" PageSize="5" Width="100%" CssClass="Docs"
                 SelectedItemStyle-CssClass="DocsSelected" PagerStyle-Mode="NumericPages">
                 <Columns>
                     <asp:BoundColumn DataField="_ID" Visible="False" />

@@ -23,7 +23,7 @@
     <asp:TableRow>
         <asp:TableCell>
             <asp:Label ID="lblDocuments" runat="server" Text="Documenten" />
-            <asp:DataGrid ID="dgDocs" runat="server" AutoGenerateColumns="False" AllowPaging="True" PageSize="15" Width="100%" CssClass="Docs"
+            <asp:DataGrid ID="dgDocs" runat="server" AutoGenerateColumns="False" AllowPaging="True" PageSize="5" Width="100%" CssClass="Docs"
                 SelectedItemStyle-CssClass="DocsSelected" PagerStyle-Mode="NumericPages">
                 <Columns>
                     <asp:BoundColumn DataField="_ID" Visible="False" />

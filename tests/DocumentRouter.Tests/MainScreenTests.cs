@@ -1,0 +1,213 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace DocumentRouter.Tests
+{
+    /// <summary>The jobs of the main screen, as a user runs them: every test has documents of its own.</summary>
+    [Collection("Site")]
+    public class MainScreenTests
+    {
+        private readonly SiteFixture site;
+
+        public MainScreenTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private const string Inbox = "alchemy://localhost:3234/Inkomend/Inkomend.ald";
+        private const string Archive = "alchemy://localhost:3234/Archief/Archief.ald";
+
+        /// <summary>Opens the main screen, searches an archive and returns the titles found.</summary>
+        private static string[] Search(Browser browser, string archive, string phrase, string profile)
+        {
+            browser.Get("Default.aspx");
+            browser.Click("btnTabSearch");
+            browser.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", archive, "SearchPane1$textPhrase", phrase, "SearchPane1$textProfile", profile);
+            return Found(browser);
+        }
+
+        /// <summary>The titles in the search pane's list.</summary>
+        private static string[] Found(Browser browser)
+        {
+            return Regex.Matches(browser.Page, "class=\"TableItemLink\" href=\"javascript:__doPostBack\\(&#39;SearchPane1\\$dgDocs\\$ctl\\d+\\$ctl01&#39;,&#39;&#39;\\)\">([^<]*)<").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
+        /// <summary>Searches the inbox for the title and selects the document.</summary>
+        private static Browser Select(string title)
+        {
+            var browser = new Browser("DOCROUTER\\jan", "jan");
+            Search(browser, Inbox, title, "");
+            Match link = Regex.Match(browser.Page, "__doPostBack\\(&#39;(SearchPane1\\$dgDocs\\$ctl\\d+\\$ctl01)&#39;,&#39;&#39;\\)\"[^>]*>" + Regex.Escape(title) + "<");
+            browser.PostBack(link.Groups[1].Value, "");
+            return browser;
+        }
+
+        /// <summary>On the Location tab, chooses the archive and then its folder.</summary>
+        private static void ChooseLocation(Browser browser, string archive, string folder)
+        {
+            browser.Click("btnTabLocation");
+            browser.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", archive);
+            string folderId = browser.Options("LocationPane1$dpLocation1").Single(o => o.Value == folder).Key;
+            browser.Post("LocationPane1$dpLocation1", folderId);
+        }
+
+        [Fact]
+        public void SearchByFullTextAndByProfileValue()
+        {
+            var browser = new Browser("DOCROUTER\\jan", "jan");
+            Assert.Equal(new[] { "Uitnodiging vergadering" }, Search(browser, Inbox, "werkgroep", ""));
+            Assert.Equal(new[] { "Klacht levering", "Verzoek om informatie" }, Search(browser, Inbox, "", "pietersen").OrderBy(t => t).ToArray());
+        }
+
+        [Fact]
+        public void PagingShowsTheNextDocuments()
+        {
+            var browser = new Browser("DOCROUTER\\jan", "jan");
+            string[] first = Search(browser, Inbox, "", "*");
+            Assert.Equal(5, first.Length);
+            Match page2 = Regex.Match(browser.Page, "<a href=\"javascript:__doPostBack\\(&#39;(SearchPane1\\$dgDocs\\$ctl\\d+\\$ctl\\d+)&#39;,&#39;&#39;\\)\">2</a>");
+            browser.PostBack(page2.Groups[1].Value, "");
+            string[] second = Found(browser);
+            Assert.NotEmpty(second);
+            Assert.Empty(second.Intersect(first));
+        }
+
+        [Fact]
+        public void SelectedDocumentIsShownInTheViewer()
+        {
+            Browser browser = Select("Jaarverslag 2025");
+            string viewer = WebUtility.HtmlDecode(Regex.Match(browser.Page, "<iframe id=\"ContentFrame\" src=\"([^\"]*)\"").Groups[1].Value);
+            Assert.Contains("AlchemyWeb/ViewItemPage.aspx?Database=Inkomende post&ItemID=5", viewer);
+            browser.Get(viewer);
+            Assert.Equal("Jaarverslag 2025", browser.Text("ItemTitle"));
+            Assert.Contains("begroting", browser.Text("ItemText"));
+        }
+
+        [Fact]
+        public void LeftAndRightTabsSwitchThePanes()
+        {
+            Browser browser = Select("Jaarverslag 2025");
+            Assert.Contains("SearchPane1_dpDatabases", browser.Page);
+            browser.Click("btnTabProfile");
+            Assert.Contains("ProfilePane1_dpProfile", browser.Page);
+            Assert.DoesNotContain("SendToPane1_ListMail2", browser.Page);
+            browser.Click("btnTabReport");
+            Assert.Contains("ReportPane1_listReport", browser.Page);
+            Assert.DoesNotContain("SearchPane1_dpDatabases", browser.Page);
+            Assert.EndsWith("UploadPage.aspx", browser.Click("btnTabAdd").RequestMessage.RequestUri.AbsolutePath);
+        }
+
+        [Fact]
+        public void LocationListsTheArchiveFoldersAndAnswersTheFolderRequest()
+        {
+            Browser browser = Select("Jaarverslag 2025");
+            browser.Click("btnTabLocation");
+            Assert.Contains(browser.Options("LocationPane1$dpLocation0"), o => o.Value == "Archief");
+            browser.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", Archive);
+            Assert.Equal(new[] { "", "Facturen", "Contracten" }, browser.Options("LocationPane1$dpLocation1").Select(o => o.Value).ToArray());
+
+            browser.Get("Default.aspx?RequestFolders=1&DocID=0&DBPath=" + WebUtility.UrlEncode(Archive));
+            Assert.Contains("<folder><name>Contracten</name><docid>3</docid></folder>", browser.Page);
+        }
+
+        [Fact]
+        public void StoreMovesTheDocumentIntoTheFolderAndExportsIt()
+        {
+            Browser browser = Select("Offerte schilderwerk");
+            ChooseLocation(browser, Archive, "Contracten");
+            browser.Click("btnStore", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "950", "ProfilePane1$ProfileExportDocument", "on");
+            Assert.Null(browser.Text("lblError"));
+            Assert.Empty(Search(new Browser("DOCROUTER\\jan", "jan"), Inbox, "gevel", ""));
+            Assert.Equal(new[] { "Offerte schilderwerk" }, Search(browser, Archive, "gevel", ""));
+            string export = Path.Combine(site.RunFolder, "export", "Archief");
+            Assert.Contains("schilderwerk", File.ReadAllText(Directory.GetFiles(export, "*_Offerte schilderwerk.txt").Single()));
+            Assert.Contains("Schildersbedrijf Kwast", File.ReadAllText(Directory.GetFiles(export, "*_Offerte schilderwerk.txt.xml").Single()));
+        }
+
+        [Fact]
+        public void PublishCopiesTheDocumentAndGoesOnToSending()
+        {
+            Browser browser = Select("Aanvraag subsidie");
+            ChooseLocation(browser, Archive, "Facturen");
+            browser.Click("btnPublish", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "0");
+            Assert.Null(browser.Text("lblError"));
+            Assert.Contains("class=\"TabButtonActive\"", Regex.Match(browser.Page, "<input[^>]*id=\"btnTabSendTo\"[^>]*>").Value);
+            Assert.Equal(new[] { "Aanvraag subsidie" }, Search(browser, Archive, "monument", ""));
+        }
+
+        [Fact]
+        public void NotificationMailReachesEachRecipientOnceWithALinkToTheDocument()
+        {
+            Browser browser = Select("Klacht levering");
+            browser.Click("btnSend", "SendToPane1$SelectedMail", "marie@localhost; jan@localhost; MARIE@localhost");
+            Assert.Null(browser.Text("lblError"));
+            string[] mails = Directory.GetFiles(Path.Combine(site.RunFolder, "mail", "new")).Select(File.ReadAllText)
+                .Where(m => m.Contains("Subject: Nieuw document: Klacht levering")).ToArray();
+            Assert.Equal(2, mails.Length);
+            string mail = mails.Single(m => m.Contains("To: marie@localhost"));
+            Assert.Contains("Afzender: Pietersen", mail);
+            string link = Regex.Match(mail, "href=\"([^\"]*)\"").Groups[1].Value;
+            Assert.Contains("/DocumentRouter/Default.aspx?Page=", link);
+            // The link opens the main screen, where the licence check, which stays in force, stops it.
+            var marie = new Browser("DOCROUTER\\marie", "marie");
+            marie.Get(WebUtility.HtmlDecode(link));
+            Assert.Equal("Applicatie is niet goed geinstalleerd, neem contact op met uw beheerder.", marie.Text("lblError"));
+        }
+
+        [Fact]
+        public void SavedProfileIsStoredAndLogged()
+        {
+            Browser browser = Select("Nieuwsbrief december");
+            browser.Click("btnTabProfile");
+            browser.Click("btnSave", "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Drukkerij Van Dijk");
+            Assert.Null(browser.Text("lblError"));
+            Browser again = Select("Nieuwsbrief december");
+            again.Click("btnTabProfile");
+            Assert.Equal("Drukkerij Van Dijk", again.Fields()["ProfilePane1$ProfileAfzender$ProfileAfzender_txt"]);
+            string log = File.ReadAllText(Path.Combine(site.RunFolder, "site", "Data", "Logs", "LogActions.xml"));
+            Assert.Contains("<Action>Profile saved</Action>", log);
+            Assert.Contains("<NewValue>Drukkerij Van Dijk</NewValue>", log);
+        }
+
+        [Fact]
+        public void ProfileIsValidatedBeforeItIsSaved()
+        {
+            Browser browser = Select("Uitnodiging vergadering");
+            browser.Click("btnTabProfile");
+            browser.Click("btnSave", "ProfilePane1$ProfilePaginas$ProfilePaginas_txt", "twaalf");
+            Assert.Contains("Alleen cijfers", browser.Text("lblError"));
+            browser.Click("btnSave", "ProfilePane1$ProfilePaginas$ProfilePaginas_txt", "12", "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "");
+            Assert.Contains("Afzender", browser.Text("lblError"));
+        }
+
+        [Fact]
+        public void PaneCollapsesAndExpands()
+        {
+            Browser browser = Select("Jaarverslag 2025");
+            Assert.Contains("id=\"SendToPane1_tbContent\"", browser.Page);
+            browser.Click("SendToPane1$imgbtnID");
+            Assert.DoesNotContain("id=\"SendToPane1_tbContent\"", browser.Page);
+            browser.Click("SendToPane1$imgbtnID");
+            Assert.Contains("id=\"SendToPane1_tbContent\"", browser.Page);
+        }
+
+        [Fact]
+        public void HeaderButtonsLeadToTheOtherPagesAndLogOut()
+        {
+            var browser = new Browser("DOCROUTER\\beheer", "beheer");
+            browser.Get("Default.aspx");
+            Assert.EndsWith("/Settings.aspx", browser.Click("btnSettings").RequestMessage.RequestUri.AbsolutePath);
+            browser.Get("Default.aspx");
+            Assert.EndsWith("/Help.aspx", browser.Click("btnHelp").RequestMessage.RequestUri.AbsolutePath);
+            browser.Get("Default.aspx");
+            Assert.EndsWith("/ActionReport.aspx", browser.Click("btnActionReport").RequestMessage.RequestUri.AbsolutePath);
+            browser.Get("Default.aspx");
+            browser.Click("btnLogOut");
+            Assert.Contains("self.location.href = sAlchemyLogout", browser.Page);
+            Assert.Contains("var sAlchemyLogout = 'http://localhost:" + SiteFixture.Port + "/AlchemyWeb/LogOut.aspx'", browser.Page);
+        }
+    }
+}
