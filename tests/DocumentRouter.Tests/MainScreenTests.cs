@@ -58,7 +58,7 @@ namespace DocumentRouter.Tests
         public void SearchByFullTextAndByProfileValue()
         {
             var browser = new Browser("DOCROUTER\\jan", "jan");
-            Assert.Equal(new[] { "Uitnodiging vergadering" }, Search(browser, Inbox, "werkgroep", ""));
+            Assert.Equal(new[] { "Jaarverslag 2025" }, Search(browser, Inbox, "begroting", ""));
             Assert.Equal(new[] { "Klacht levering", "Verzoek om informatie" }, Search(browser, Inbox, "", "pietersen").OrderBy(t => t).ToArray());
         }
 
@@ -73,6 +73,9 @@ namespace DocumentRouter.Tests
             string[] second = Found(browser);
             Assert.NotEmpty(second);
             Assert.Empty(second.Intersect(first));
+            // A new search from the second page shows its only page.
+            browser.Click("SearchPane1$m_btnSearch", "SearchPane1$textProfile", "", "SearchPane1$textPhrase", "begroting");
+            Assert.Equal(new[] { "Jaarverslag 2025" }, Found(browser));
         }
 
         [Fact]
@@ -175,12 +178,23 @@ namespace DocumentRouter.Tests
         [Fact]
         public void ProfileIsValidatedBeforeItIsSaved()
         {
-            Browser browser = Select("Uitnodiging vergadering");
+            Browser browser = Select("Nieuwsbrief december");
             browser.Click("btnTabProfile");
             browser.Click("btnSave", "ProfilePane1$ProfilePaginas$ProfilePaginas_txt", "twaalf");
             Assert.Contains("Alleen cijfers", browser.Text("lblError"));
             browser.Click("btnSave", "ProfilePane1$ProfilePaginas$ProfilePaginas_txt", "12", "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "");
             Assert.Contains("Afzender", browser.Text("lblError"));
+        }
+
+        [Fact]
+        public void StoredValuesFillTheEmptyFieldsOfTheNextDocument()
+        {
+            var browser = new Browser("DOCROUTER\\jan", "jan");
+            Assert.Equal(new[] { "Uitnodiging vergadering", "Jaarverslag 2025" }, Search(browser, Inbox, "", "gemeente"));
+            ChooseLocation(browser, Archive, "Contracten");
+            browser.Click("btnStore", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "75", "ProfilePane1$chkSaveUnknownProfileValues", "on");
+            Assert.Equal(new[] { "Jaarverslag 2025" }, Found(browser));
+            Assert.Equal("75", browser.Fields()["ProfilePane1$ProfileBedrag$ProfileBedrag_txt"]);
         }
 
         [Fact]

@@ -736,9 +736,8 @@ namespace DocumentRouter
                 this.SearchPane1.SelectedNextItem();
                 if (bRefreshList)
                 {
-                    // From the search pane the report list is refreshed, and its result decides
-                    // whether the caller refreshes the viewer.
-                    return ReportPane1.ShowReport();
+                    // The search is run again, so a handled or moved document leaves the list.
+                    return SearchPane1.ShowResults();
                 }
             }
             return false;

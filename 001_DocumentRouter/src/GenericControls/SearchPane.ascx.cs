@@ -204,6 +204,9 @@ namespace GenericControls
 				BusinessLogicLibrary.BLSA_SessionManager.SetString(this.Page, "AuDbSourcePath", db);
 
 				// Vul grid
+				// A new search may have fewer pages than the page shown last.
+				if (this.dgDocs.CurrentPageIndex * this.dgDocs.PageSize >= dt.Rows.Count)
+					this.dgDocs.CurrentPageIndex = 0;
 				this.dgDocs.DataSource = dt;        
 				this.dgDocs.DataBind();                   
 
