@@ -68,18 +68,28 @@ namespace DocumentRouter.Tests
     /// <summary>A signed-in user's browser: keeps the session cookie and posts a page back with its own form fields.</summary>
     public class Browser
     {
-        private readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        private readonly HttpClient client;
         private string url;
         public string Page { get; private set; }
 
+        /// <summary>Another window of the same browser: the same user and session.</summary>
+        public Browser(Browser same)
+        {
+            client = same.client;
+        }
+
         public Browser(string user, string password)
         {
+            // Redirects are followed here, so that the sign-in goes along as a browser sends it.
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)));
             client.DefaultRequestHeaders.UserAgent.ParseAdd("DocumentRouter.Tests");
         }
 
         private HttpResponseMessage Read(HttpResponseMessage response)
         {
+            while ((int)response.StatusCode >= 300 && (int)response.StatusCode < 400)
+                response = client.GetAsync(new Uri(response.RequestMessage.RequestUri, response.Headers.Location)).Result;
             url = response.RequestMessage.RequestUri.ToString();
             Page = response.Content.ReadAsStringAsync().Result;
             return response;
@@ -128,9 +138,18 @@ namespace DocumentRouter.Tests
             return Read(client.PostAsync(url, new FormUrlEncodedContent(fields)).Result);
         }
 
+        /// <summary>Posts this content, such as a form with a file, to the page.</summary>
+        public HttpResponseMessage Send(HttpContent content)
+        {
+            return Read(client.PostAsync(url, content).Result);
+        }
+
         public HttpResponseMessage Click(string button, params string[] changes)
         {
-            var all = new List<string>(changes) { button + ".x", "1", button + ".y", "1", button, "1" };
+            // An image button posts where it was clicked, a submit button its name.
+            bool image = Regex.IsMatch(Page, "<input type=\"image\" name=\"" + Regex.Escape(button) + "\"");
+            var all = new List<string>(changes);
+            all.AddRange(image ? new[] { button + ".x", "1", button + ".y", "1" } : new[] { button, "1" });
             return Post(all.ToArray());
         }
 

@@ -1,0 +1,241 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using BusinessLogicLibrary;
+using Xunit;
+
+namespace DocumentRouter.Tests
+{
+    /// <summary>The jobs of Settings, Help, Info, ActionReport, the upload pages, ErrorPage and WebForm1.</summary>
+    [Collection("Site")]
+    public class PagesTests
+    {
+        private readonly SiteFixture site;
+
+        public PagesTests(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private string SiteFile(params string[] path)
+        {
+            return Path.Combine(new[] { site.RunFolder, "site" }.Concat(path).ToArray());
+        }
+
+        private static Browser Admin(string tab)
+        {
+            var admin = new Browser("DOCROUTER\\beheer", "beheer");
+            admin.Get("Settings.aspx");
+            admin.Click(tab);
+            return admin;
+        }
+
+        /// <summary>The grid command for the row whose cells start with these values.</summary>
+        private static string RowCommand(Browser browser, string command, params string[] cells)
+        {
+            string row = string.Concat(cells.Select(c => "<td>" + Regex.Escape(c) + "</td>"));
+            return Regex.Match(browser.Page, row + ".*?__doPostBack\\(&#39;CCDynamicGrid1&#39;,&#39;(" + command + ":\\d+)&#39;\\)", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        [Fact]
+        public void EachSettingsTabListsItsTable()
+        {
+            var tabs = new[] { "btnGeneral", "Instellingen", "btnMail", "E-mail groepen", "btnArchive", "Archieven", "btnTabReport", "Overzichten",
+                "btnTabProfile", "Profielen", "btnField", "Profielvelden", "btnAdmin", "Beheerders", "btnRoles", "Rollen", "btnLookup", "Lookup definities", "btnLookupValues", "Lookup waarden" };
+            for (int i = 0; i < tabs.Length; i += 2)
+            {
+                Browser admin = Admin(tabs[i]);
+                Assert.Contains(tabs[i + 1], Regex.Match(admin.Page, "class=\"GridTitle\">([^<]*)<").Groups[1].Value);
+                Assert.Contains("class=\"TabButtonActive\"", Regex.Match(admin.Page, "<input[^>]*id=\"" + tabs[i] + "\"[^>]*>").Value);
+            }
+            Assert.Contains("<td>Secretariaat</td>", Admin("btnRoles").Page);
+        }
+
+        [Fact]
+        public void NewSettingsRowIsWrittenToTheFile()
+        {
+            Browser admin = Admin("btnMail");
+            admin.PostBack("CCDynamicGrid1", "New");
+            admin.PostBack("CCDynamicGrid1", "SaveNew", "CCDynamicGrid1$f0", "Piet Bakker", "CCDynamicGrid1$f1", "piet@localhost", "CCDynamicGrid1$f2", "DOCROUTER\\piet");
+            Assert.Contains("<td>Piet Bakker</td><td>piet@localhost</td>", admin.Page);
+            Assert.Contains("<E-mail>piet@localhost</E-mail>", File.ReadAllText(SiteFile("Data", "auSettings.xml")));
+        }
+
+        [Fact]
+        public void ArchivesAreAddedFromTheAlchemyServer()
+        {
+            Browser admin = Admin("btnArchive");
+            admin.PostBack("CCDynamicGrid1", RowCommand(admin, "Delete", "2", "alchemy://localhost:3234/Archief/Archief.ald"));
+            Assert.DoesNotContain("Archief/Archief.ald", admin.Page);
+            admin.Click("btnAddDatabases");
+            Assert.Contains("<td>alchemy://localhost:3234/Archief/Archief.ald</td>", admin.Page);
+            Assert.Contains("Archief/Archief.ald", File.ReadAllText(SiteFile("Data", "auSettings.xml")));
+        }
+
+        [Fact]
+        public void LicenceCountsOfTheAlchemyServerAreShown()
+        {
+            Browser admin = Admin("btnArchive");
+            admin.Click("btnShowLicenses");
+            Assert.Contains("auProductSearch = 10", admin.Page);
+            Assert.Contains("auProductIndexStation = 5", admin.Page);
+        }
+
+        [Fact]
+        public void ReloadedEngineOpensItsDatabasesAgain()
+        {
+            Admin("btnArchive").Click("btnReloadAlchemy");
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get("Default.aspx");
+            jan.Click("btnTabSearch");
+            Assert.Contains(jan.Options("SearchPane1$dpDatabases"), o => o.Value == "Inkomende post");
+        }
+
+        [Fact]
+        public void PurgeRemovesTheProfilesOfArchivesNoLongerListed()
+        {
+            Browser admin = Admin("btnTabProfile");
+            admin.PostBack("CCDynamicGrid1", "New");
+            admin.PostBack("CCDynamicGrid1", "SaveNew", "CCDynamicGrid1$f2", "Verlopen");
+            admin.PostBack("CCDynamicGrid1", Regex.Match(admin.Page, "<td>Verlopen</td>.*?&#39;(Edit:\\d+)&#39;", RegexOptions.Singleline).Groups[1].Value);
+            admin.PostBack("CCDynamicGrid1", "SaveEdit", "CCDynamicGrid1$f1", "oud.ald");
+            Assert.Contains("<auDBFile>oud.ald</auDBFile>", File.ReadAllText(SiteFile("Data", "auSettings.xml")));
+            Admin("btnArchive").Click("btnPurgeProfiles");
+            Assert.DoesNotContain("oud.ald", File.ReadAllText(SiteFile("Data", "auSettings.xml")));
+            Assert.Contains("<ProfileName>Post</ProfileName>", File.ReadAllText(SiteFile("Data", "auSettings.xml")));
+        }
+
+        [Fact]
+        public void ProfileFieldIsAddedFromTheArchiveFields()
+        {
+            Browser admin = Admin("btnField");
+            Assert.DoesNotContain("<td>Ontvangen</td>", admin.Page);
+            admin.Click("btnAddAlchemyField", "dpAlchemyFields", "Ontvangen");
+            Assert.Contains("<td>Factuur</td><td>Archief.ald</td><td>Ontvangen</td>", admin.Page);
+        }
+
+        [Fact]
+        public void InitDbAddsAndIndexesTheRouterFields()
+        {
+            Browser admin = Admin("btnField");
+            admin.Click("btnInitDB");
+            Assert.Contains("System fields added [Verzonden aan, Verzonden op, Gelezen op]", admin.Page);
+        }
+
+        [Fact]
+        public void SkinReplacesTheStyleSheet()
+        {
+            Browser admin = Admin("btnSkins");
+            string blue = admin.Options("dpSkins").Single(o => o.Value == "Blauw.css").Key;
+            admin.Click("btnRefresh", "dpSkins", blue);
+            Assert.Equal(File.ReadAllText(SiteFile("Skins", "Blauw.css")), File.ReadAllText(SiteFile("Data", "DocumentRouter.css")));
+            admin.Click("btnRefresh", "dpSkins", admin.Options("dpSkins").Single(o => o.Value == "Standaard.css").Key);
+            Assert.Equal(File.ReadAllText(SiteFile("Skins", "Standaard.css")), File.ReadAllText(SiteFile("Data", "DocumentRouter.css")));
+        }
+
+        [Fact]
+        public void HelpListsTheLookupValuesAndTheHelpText()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get("Help.aspx");
+            Assert.Equal(new[] { "Prioriteit" }, jan.Options("dpLookup").Select(o => o.Value).ToArray());
+            Assert.Contains("<td>Hoog</td><td>1</td><td>Binnen een dag behandelen</td>", jan.Page);
+            Assert.Equal("Hier staan de waarden van de keuzelijsten die in de profielen gebruikt worden.", jan.Text("lblHelp"));
+            Assert.DoesNotContain("Wijzigen", jan.Page);
+        }
+
+        [Fact]
+        public void InfoShowsRightsEngineServerAndLicence()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get("Info.aspx");
+            string text = Regex.Replace(jan.Page, "<[^>]+>", " ");
+            Assert.Matches("User Authorisations combined\\s+Group, Add, Move, SendTo, Report, Search, Profile, Help, ActionReport", text);
+            Assert.Matches("Alchemy Version\\s+Archive engine stand-in", text);
+            Assert.Matches("Alchemy Server Role\\s+Secretariaat", text);
+            Assert.Matches("License File\\s+Error: License location not found!", text);
+        }
+
+        [Fact]
+        public void ActionLogIsSearchedOpenedAndExported()
+        {
+            var admin = new Browser("DOCROUTER\\beheer", "beheer");
+            admin.Get("ActionReport.aspx");
+            admin.Click("btnSettings");
+            admin.Get("ActionReport.aspx");
+            admin.Click("btnSearch", "dpActions", "Settings clicked", "txtUserName", "beheer");
+            Match row = Regex.Match(admin.Page, "return ShowPopupActionReport\\((\\d+)\\);\"[^>]*>\\1</a>");
+            Assert.True(row.Success);
+            Assert.Contains("Gevonden acties (", admin.Text("lblDocuments"));
+
+            var popup = new Browser("DOCROUTER\\beheer", "beheer");
+            popup.Get("PopupActionReport.aspx?logID=" + row.Groups[1].Value);
+            Assert.Matches("Actie\\s+Settings clicked", Regex.Replace(popup.Page, "<[^>]+>", " "));
+
+            HttpResponseMessage excel = admin.Click("btnExportExcel");
+            Assert.Equal("application/vnd.ms-excel", excel.Content.Headers.ContentType.MediaType);
+            Assert.Contains("Settings clicked", admin.Page);
+        }
+
+        [Fact]
+        public void UploadedDocumentIsAddedWithItsProfileAndLogged()
+        {
+            // The user comes from the main screen, where the Location tab set the profile to a location.
+            var user = new Browser("DOCROUTER\\jan", "jan");
+            user.Get("Default.aspx");
+            user.Click("btnTabSearch");
+            user.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Inkomend/Inkomend.ald", "SearchPane1$textPhrase", "begroting");
+            user.Click("btnTabLocation");
+            user.Get("UploadPage.aspx");
+            var profile = new Browser(user);
+            profile.Get("UploadProfile.aspx");
+            profile.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", "alchemy://localhost:3234/Archief/Archief.ald");
+            profile.Click("btnSave", "LocationPane1$dpLocation1", "1", "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Kantoorhandel Stoel", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "99");
+            // The page's fields, and the values the upload profile hands over, sent as a browser sends a form with a file.
+            var fields = user.Fields();
+            fields["DatabaseHidden"] = profile.Fields()["HiddenDatabase"];
+            fields["DBPathIDHidden"] = profile.Fields()["HiddenDBPath"];
+            fields["ProfilesHidden"] = profile.Fields()["HiddenProfiles"];
+            var upload = new MultipartFormDataContent();
+            foreach (var field in fields)
+            {
+                var part = new StringContent(field.Value);
+                part.Headers.ContentType = null;
+                upload.Add(part, field.Key);
+            }
+            upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("Factuur voor twee bureaustoelen.")), "FileUpload1", "Stoelen.txt");
+            user.Send(upload);
+            Assert.Null(user.Text("lblError"));
+            Assert.Contains("Stoelen.txt", user.Page);
+
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get("Default.aspx");
+            jan.Click("btnTabSearch");
+            jan.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Archief/Archief.ald", "SearchPane1$textProfile", "stoel");
+            Assert.Contains(">Stoelen.txt<", jan.Page);
+            Assert.Contains("<Action>Document uploaded</Action>", File.ReadAllText(SiteFile("Data", "Logs", "LogActions.xml")));
+        }
+
+        [Fact]
+        public void ErrorPageShowsTheLastError()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get("Default.aspx?RequestFolders=2&DocID=geen-nummer&DBPath=x");
+            Assert.Contains("Error description:</B><BR>Input string was not in a correct format.", jan.Page);
+        }
+
+        [Fact]
+        public void WebForm1RendersItsLabel()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            Assert.Equal(HttpStatusCode.OK, jan.Get("http://localhost:" + SiteFixture.Port + "/MyAlchemy/WebForm1.aspx").StatusCode);
+            Assert.Contains("<span id=\"Label1\"></span>", jan.Page);
+        }
+    }
+}
