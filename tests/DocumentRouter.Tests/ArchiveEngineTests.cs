@@ -143,9 +143,9 @@ namespace DocumentRouter.Tests
             Assert.True(Client.GetChildFolders(ArchiveFixture.Archive, 0, ref folders), Client.GetError());
             Assert.Equal(new[] { "Facturen", "Contracten" }, folders.Cast<AuItem>().Select(f => f.Title).Take(2).ToArray());
 
-            ArrayList none = new ArrayList();
-            Assert.True(Client.GetChildFolders(ArchiveFixture.Archive, 1, ref none));
-            Assert.Empty(none);
+            ArrayList subfolders = new ArrayList();
+            Assert.True(Client.GetChildFolders(ArchiveFixture.Archive, 1, ref subfolders));
+            Assert.Equal(new[] { "2026" }, subfolders.Cast<AuItem>().Select(f => f.Title).ToArray());
         }
 
         [Fact]

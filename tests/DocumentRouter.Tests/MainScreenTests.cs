@@ -114,6 +114,8 @@ namespace DocumentRouter.Tests
 
             browser.Get("Default.aspx?RequestFolders=1&DocID=0&DBPath=" + WebUtility.UrlEncode(Archive));
             Assert.Contains("<folder><name>Contracten</name><docid>3</docid></folder>", browser.Page);
+            browser.Get("Default.aspx?RequestFolders=2&DocID=1&DBPath=" + WebUtility.UrlEncode(Archive));
+            Assert.Contains("<ComboName>2</ComboName>\n<folders>\n <folder><name>2026</name><docid>4</docid></folder>\n</folders>", browser.Page);
         }
 
         [Fact]

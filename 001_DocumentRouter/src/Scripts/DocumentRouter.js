@@ -46,19 +46,19 @@ function StoreList(listId, hiddenId) {
     document.getElementById(hiddenId).value = values.join("; ");
 }
 
-// Adds the selected address book entries, or the typed address, to the recipients.
+// Adds the typed address to the recipients, or else the selected address book entries.
 function AddItem(sourceId, textId, destId, hiddenId) {
     var source = document.getElementById(sourceId), text = document.getElementById(textId), dest = document.getElementById(destId);
-    var added = false;
-    for (var i = 0; i < source.options.length; i++) {
-        if (source.options[i].selected && source.options[i].value != "") {
-            dest.options.add(new Option(source.options[i].text, source.options[i].value));
-            added = true;
-        }
-    }
-    if (!added && text.value.replace(/\s/g, "") != "") {
+    if (text.value.replace(/\s/g, "") != "") {
         dest.options.add(new Option(text.value, text.value));
         text.value = "";
+    } else {
+        for (var i = 0; i < source.options.length; i++) {
+            if (source.options[i].selected && source.options[i].value != "") {
+                dest.options.add(new Option(source.options[i].text, source.options[i].value));
+                source.options[i].selected = false;
+            }
+        }
     }
     StoreList(destId, hiddenId);
 }
