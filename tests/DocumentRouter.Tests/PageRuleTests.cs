@@ -102,7 +102,12 @@ namespace DocumentRouter.Tests
             Assert.DoesNotContain("Oud document", fresh);
 
             admin.Get("ActionReport.aspx");
-            admin.Click("btnSearch", "txtDateFrom", start.AddDays(2).ToString("dd-MM-yyyy HH:mm"), "txtDateEnd", start.AddDays(1).ToString("dd-MM-yyyy HH:mm"), "txtDocumentTitle", "Oud document 30");
+            admin.Click("btnSearch", "txtDateFrom", start.AddDays(2).ToString("dd-MM-yyyy HH:mm"), "txtDateEnd", start.AddDays(1).ToString("dd-MM-yyyy HH:mm"));
+            Assert.Equal("Gevonden acties (25)", admin.Text("lblDocuments"));
+            Match page2 = Regex.Match(admin.Page, "<a href=\"javascript:__doPostBack\\(&#39;(dgDocs\\$ctl\\d+\\$ctl\\d+)&#39;,&#39;&#39;\\)\">2</a>");
+            admin.PostBack(page2.Groups[1].Value, "");
+            Assert.Contains(">Oud document 24<", admin.Page);
+            admin.Click("btnSearch", "txtDocumentTitle", "Oud document 30");
             Assert.Contains(">Oud document 30<", admin.Page);
             Assert.Equal("Gevonden acties (1)", admin.Text("lblDocuments"));
             var popup = new Browser("DOCROUTER\\beheer", "beheer");
