@@ -101,6 +101,12 @@ namespace DocumentRouter.Tests
             Assert.Contains("ReportPane1_listReport", browser.Page);
             Assert.DoesNotContain("SearchPane1_dpDatabases", browser.Page);
             Assert.EndsWith("UploadPage.aspx", browser.Click("btnTabAdd").RequestMessage.RequestUri.AbsolutePath);
+
+            // With the Location tab open on another archive, a left tab keeps the selected document's profile.
+            browser = Select("Offerte Bouwbedrijf Jansen");
+            ChooseLocation(browser, Archive, "Facturen");
+            browser.Click("btnTabSearch");
+            Assert.Equal("Bouwbedrijf Jansen", browser.Fields()["ProfilePane1$ProfileAfzender$ProfileAfzender_txt"]);
         }
 
         [Fact]

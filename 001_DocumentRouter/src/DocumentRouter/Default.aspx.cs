@@ -1292,7 +1292,9 @@ namespace DocumentRouter
             string sSelectedItemID = GetSelectedItemID();
             if (sSelectedItemID != "")
             {
-                this.RefreshProfile(this.ProfilePane1.GetDatabasePath(this), sSelectedItemID);
+                // The profile's controls come from its archive, the values from the selected document's.
+                this.RefreshProfile(this.ProfilePane1.GetDatabasePath(this));
+                this.ProfilePane1.DisplayData(GetSrcItemDBPath(), Convert.ToInt32(sSelectedItemID));
             }
         }
 
