@@ -217,7 +217,7 @@ namespace GenericControls
 					
 					//gegevens ophalen van de database
 					System.Data.DataTable dt2 = (System.Data.DataTable)this.dgDocs.DataSource;									
-					string sAlchID = dt2.Rows[0]["_ID"].ToString();
+					string sAlchID = dt2.Rows[this.dgDocs.CurrentPageIndex * this.dgDocs.PageSize]["_ID"].ToString();
 
 					//sessie opslaan
 					BusinessLogicLibrary.BLSA_SessionManager.SetString(this.Page, "AuDbSourceItem", sAlchID);
