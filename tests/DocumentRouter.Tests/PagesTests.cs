@@ -53,6 +53,7 @@ namespace DocumentRouter.Tests
                 Browser admin = Admin(tabs[i]);
                 Assert.Contains(tabs[i + 1], Regex.Match(admin.Page, "class=\"GridTitle\">([^<]*)<").Groups[1].Value);
                 Assert.Contains("class=\"TabButtonActive\"", Regex.Match(admin.Page, "<input[^>]*id=\"" + tabs[i] + "\"[^>]*>").Value);
+                Assert.DoesNotContain("GridError", admin.Page);
             }
             Assert.Contains("<td>Secretariaat</td>", Admin("btnRoles").Page);
         }
@@ -83,8 +84,8 @@ namespace DocumentRouter.Tests
         {
             Browser admin = Admin("btnArchive");
             admin.Click("btnShowLicenses");
-            Assert.Contains("auProductSearch = 10", admin.Page);
-            Assert.Contains("auProductIndexStation = 5", admin.Page);
+            // One count a line in the alert.
+            Assert.Contains("window.alert('auProductSearch = 10\\nauProductBuild = 2\\nauProductIndexStation = 5\\nauProductMailStore = 0\\n');", admin.Page);
         }
 
         [Fact]

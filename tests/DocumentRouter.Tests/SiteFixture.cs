@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -15,18 +16,28 @@ namespace DocumentRouter.Tests
     /// <summary>The site as start.sh starts it (built already), on ports of its own, for the site tests.</summary>
     public class SiteFixture : IDisposable
     {
-        public const int Port = 18080;
+        public static readonly int Port = FreePort();
         public readonly string RunFolder = Path.Combine(Path.GetTempPath(), "docrouter-site-" + Guid.NewGuid().ToString("N"));
         private readonly Process start;
 
+        /// <summary>A port on this machine that nothing listens on now.</summary>
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
         public SiteFixture()
         {
-            var info = new ProcessStartInfo("bash", Path.Combine(ArchiveFixture.RepositoryRoot, "start.sh")) { UseShellExecute = false, RedirectStandardOutput = true };
+            var info = new ProcessStartInfo("bash", Path.Combine(ArchiveFixture.RepositoryRoot, "start.sh")) { UseShellExecute = false };
             info.EnvironmentVariables["DOCROUTER_NO_BUILD"] = "1";
             info.EnvironmentVariables["DOCROUTER_PORT"] = Port.ToString();
-            info.EnvironmentVariables["DOCROUTER_SMTP_PORT"] = "12525";
-            info.EnvironmentVariables["DOCROUTER_POOL_PORT"] = "18086";
-            info.EnvironmentVariables["DOCROUTER_FASTCGI_PORT"] = "19090";
+            info.EnvironmentVariables["DOCROUTER_SMTP_PORT"] = FreePort().ToString();
+            info.EnvironmentVariables["DOCROUTER_POOL_PORT"] = FreePort().ToString();
+            info.EnvironmentVariables["DOCROUTER_FASTCGI_PORT"] = FreePort().ToString();
             info.EnvironmentVariables["DOCROUTER_RUN"] = RunFolder;
             start = Process.Start(info);
             for (int i = 0; i < 120; i++)

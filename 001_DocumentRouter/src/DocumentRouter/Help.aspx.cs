@@ -378,9 +378,8 @@ namespace DocumentRouter
             {
                 TopMenu.JavaScripts alert = new TopMenu.JavaScripts();
 
-                // Line breaks become the two characters \n, so the message fits on one line inside
-                // the script string.
-                string sMessage = this.Page.Server.HtmlEncode(lblError.Text).Replace("\n", @"\n").Replace("\r", "");
+                // The alert encodes the text for the script string, line breaks included.
+                string sMessage = lblError.Text.Replace("\r", "");
 
                 output.Write(alert.alert("Error", sMessage));
                 // Only errors are written to the event log. Warnings are shown to the user but not
@@ -392,7 +391,7 @@ namespace DocumentRouter
             {
                 TopMenu.JavaScripts alert = new TopMenu.JavaScripts();
 
-                string sMessage = this.Page.Server.HtmlEncode(m_sWarning).Replace("\n", @"\n").Replace("\r", "");
+                string sMessage = m_sWarning.Replace("\r", "");
 
                 output.Write(alert.alert("Error", sMessage));
             }

@@ -472,7 +472,6 @@ namespace DocumentRouter {
 				CCDynamicGrid2.Width = new Unit("100%");
 				CCDynamicGrid2.AllowOpen = false;
 				CCDynamicGrid2.AllowNew = false;
-				CCDynamicGrid2.SetError("Bla");
 			}
 		}
 
@@ -840,7 +839,7 @@ namespace DocumentRouter {
 			if (lblError.Visible) {
 				TopMenu.JavaScripts js = new TopMenu.JavaScripts();
 
-				String sError = this.Page.Server.HtmlEncode(lblError.Text).Replace("\n", "\\n").Replace("\r", "");
+				String sError = lblError.Text.Replace("\r", "");
 				output.Write(js.alert("Error", sError));
 				EventViewer.EventLogger.LogEvent(lblError.Text, System.Diagnostics.EventLogEntryType.Error);
 			}
@@ -848,7 +847,7 @@ namespace DocumentRouter {
 			if (m_sWarning != "") {
 				TopMenu.JavaScripts js = new TopMenu.JavaScripts();
 
-				String sWarning = this.Page.Server.HtmlEncode(m_sWarning).Replace("\n", "\\n").Replace("\r", "");
+				String sWarning = m_sWarning.Replace("\r", "");
 				output.Write(js.alert("Error", sWarning));
 			}
 		}
