@@ -42,7 +42,11 @@ namespace AltaLix.StandIn
 
         private EngineDatabase Find(string path)
         {
-            string file = Resolve(path);
+            return FindFile(Resolve(path));
+        }
+
+        private EngineDatabase FindFile(string file)
+        {
             lock (open)
                 return open.FirstOrDefault(db => string.Equals(db.File, file, StringComparison.OrdinalIgnoreCase));
         }
@@ -56,10 +60,11 @@ namespace AltaLix.StandIn
         /// <summary>Opens the database, or returns it when it is open already.</summary>
         public Database Add(string Path)
         {
-            EngineDatabase db = Find(Path);
+            string file = Resolve(Path);
+            EngineDatabase db = FindFile(file);
             if (db != null)
                 return db;
-            db = new EngineDatabase(application, Path, Resolve(Path));
+            db = new EngineDatabase(application, Path, file);
             lock (open)
                 open.Add(db);
             return db;
