@@ -37,10 +37,18 @@ namespace DocumentRouter.Tests
         }
 
         /// <summary>The grid command for the row whose cells start with these values.</summary>
-        private static string RowCommand(Browser browser, string command, params string[] cells)
+        private static string RowCommand(Browser browser, string grid, string command, params string[] cells)
         {
             string row = string.Concat(cells.Select(c => "<td>" + Regex.Escape(c) + "</td>"));
-            return Regex.Match(browser.Page, row + ".*?__doPostBack\\(&#39;CCDynamicGrid1&#39;,&#39;(" + command + ":\\d+)&#39;\\)", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Match(browser.Page, row + ".*?__doPostBack\\(&#39;" + grid + "&#39;,&#39;(" + command + ":\\d+)&#39;\\)", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        /// <summary>The settings file as the site wrote it.</summary>
+        private DataSet SettingsFile()
+        {
+            var settings = new DataSet();
+            settings.ReadXml(SiteFile("Data", "auSettings.xml"));
+            return settings;
         }
 
         [Fact]
@@ -69,10 +77,39 @@ namespace DocumentRouter.Tests
         }
 
         [Fact]
+        public void NewRowLeftWithoutNumberGetsTheNextNumberOfItsTable()
+        {
+            Browser admin = Admin("btnTabReport");
+            int next = SettingsFile().Tables["Report"].Rows.Cast<DataRow>().Max(r => (int)r["Id"]) + 1;
+            admin.PostBack("CCDynamicGrid1", "New");
+            admin.PostBack("CCDynamicGrid1", "SaveNew", "CCDynamicGrid1$f0", "", "CCDynamicGrid1$f1", "Jaaroverzicht");
+            Assert.Equal(next, SettingsFile().Tables["Report"].Select("Title = 'Jaaroverzicht'").Single()["Id"]);
+            admin.PostBack("CCDynamicGrid1", RowCommand(admin, "CCDynamicGrid1", "Delete", next.ToString(), "Jaaroverzicht"));
+        }
+
+        [Fact]
+        public void ProfileRenamedTwiceInOneVisitTakesItsFieldsAlongAndAnEditKeepsItsLookup()
+        {
+            Browser admin = Admin("btnTabProfile");
+            foreach (string[] rename in new[] { new[] { "Factuur", "Factuur tijdelijk" }, new[] { "Factuur tijdelijk", "Factuur" } })
+            {
+                admin.PostBack("CCDynamicGrid1", RowCommand(admin, "CCDynamicGrid1", "Edit", "2", "archief.ald", rename[0]));
+                admin.PostBack("CCDynamicGrid1", "SaveEdit", "CCDynamicGrid1$f2", rename[1]);
+                DataTable fields = SettingsFile().Tables["ProfileField"];
+                Assert.NotEmpty(fields.Select("auDBFile = 'archief.ald' AND Profile = '" + rename[1] + "'"));
+                Assert.Empty(fields.Select("auDBFile = 'archief.ald' AND Profile <> '" + rename[1] + "'"));
+            }
+            // The Alchemy lookup "#Afdelingen" is no lookup of the list, and an edit saved unchanged keeps it.
+            admin.PostBack("CCDynamicGrid2", RowCommand(admin, "CCDynamicGrid2", "Edit", "3", "archief.ald", "Afdeling"));
+            admin.PostBack("CCDynamicGrid2", "SaveEdit");
+            Assert.Equal("#Afdelingen", SettingsFile().Tables["ProfileOrder"].Select("Id = 3").Single()["Lookup"]);
+        }
+
+        [Fact]
         public void ArchivesAreAddedFromTheAlchemyServer()
         {
             Browser admin = Admin("btnArchive");
-            admin.PostBack("CCDynamicGrid1", RowCommand(admin, "Delete", "2", "alchemy://localhost:3234/Archief/Archief.ald"));
+            admin.PostBack("CCDynamicGrid1", RowCommand(admin, "CCDynamicGrid1", "Delete", "2", "alchemy://localhost:3234/Archief/Archief.ald"));
             Assert.DoesNotContain("Archief/Archief.ald", admin.Page);
             admin.Click("btnAddDatabases");
             Assert.Contains("<td>alchemy://localhost:3234/Archief/Archief.ald</td>", admin.Page);
@@ -164,7 +201,7 @@ namespace DocumentRouter.Tests
         }
 
         [Fact]
-        public void ActionLogIsSearchedOpenedAndExported()
+        public void ActionLogIsSearchedAndOpened()
         {
             var admin = new Browser("DOCROUTER\\beheer", "beheer");
             admin.Get("ActionReport.aspx");
@@ -178,10 +215,23 @@ namespace DocumentRouter.Tests
             var popup = new Browser("DOCROUTER\\beheer", "beheer");
             popup.Get("PopupActionReport.aspx?logID=" + row.Groups[1].Value);
             Assert.Matches("Actie\\s+Settings clicked", Regex.Replace(popup.Page, "<[^>]+>", " "));
+        }
 
+        [Fact]
+        public void ActionLogIsExportedAsTheSpreadsheetAloneWithoutAnError()
+        {
+            var admin = new Browser("DOCROUTER\\beheer", "beheer");
+            admin.Get("ActionReport.aspx");
+            admin.Click("btnSettings");
+            admin.Get("ActionReport.aspx");
+            admin.Click("btnSearch", "dpActions", "Settings clicked");
+            string eventLog = Path.Combine(site.RunFolder, "eventlog", "DocumentRouter");
+            int entries = Directory.GetFiles(eventLog).Length;
             HttpResponseMessage excel = admin.Click("btnExportExcel");
             Assert.Equal("application/vnd.ms-excel", excel.Content.Headers.ContentType.MediaType);
-            Assert.Contains("Settings clicked", admin.Page);
+            Assert.Contains("<td>Settings clicked</td>", admin.Page);
+            Assert.EndsWith("</table></body></html>", admin.Page);
+            Assert.Equal(entries, Directory.GetFiles(eventLog).Length);
         }
 
         [Fact]

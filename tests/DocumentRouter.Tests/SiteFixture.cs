@@ -123,11 +123,11 @@ namespace DocumentRouter.Tests
             }
             foreach (Match select in Regex.Matches(Page, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {
-                Match option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+                Match option = Regex.Match(select.Groups[2].Value, "<option (?:selected=\"selected\" value=\"([^\"]*)\"|value=\"([^\"]*)\" selected=\"selected\")");
                 if (!option.Success)
                     option = Regex.Match(select.Groups[2].Value, "<option value=\"([^\"]*)\"");
                 if (option.Success)
-                    fields[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(option.Groups[1].Value);
+                    fields[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(option.Groups[1].Value + option.Groups[2].Value);
             }
             foreach (Match area in Regex.Matches(Page, "<textarea name=\"([^\"]*)\"[^>]*>([^<]*)</textarea>"))
                 fields[WebUtility.HtmlDecode(area.Groups[1].Value)] = WebUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');

@@ -593,9 +593,11 @@ namespace DocumentRouter
                     Response.ContentType = "application/vnd.ms-excel";
                     Response.AddHeader("Content-Disposition", "attachment; filename=\"DocumentRouterReport.xls\"");
                     Response.Write(sContent);
-                    // Response.End stops the request, so no page markup follows the spreadsheet
-                    // content.
-                    Response.End();
+                    // The spreadsheet is sent and the page's own markup is suppressed. The request
+                    // completes without the abort of Response.End, which the catch below would log.
+                    Response.Flush();
+                    Response.SuppressContent = true;
+                    Context.ApplicationInstance.CompleteRequest();
                 }
 
 

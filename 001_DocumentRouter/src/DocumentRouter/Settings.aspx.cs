@@ -592,6 +592,9 @@ namespace DocumentRouter {
 				DataSet dataSet = dataTable.DataSet;
 				dataSet.AcceptChanges();
 				dataSet.WriteXml(sSettingsFile, System.Data.XmlWriteMode.WriteSchema);
+				// Like RefreshXML's own write, this one causes no reload: the session keeps the
+				// copy that the grids edit.
+				Session["auXmlChanged"] = DateTime.Now;
 			} catch(Exception err) {
 				CCDynamicGrid1.SetError(err.Message);
 				SetError("Error writing settings: " + err.Message);
@@ -1052,6 +1055,7 @@ namespace DocumentRouter {
 
 				// Save
 				auSettings.WriteXml(sSettingsFile, System.Data.XmlWriteMode.WriteSchema);
+				Session["auXmlChanged"] = DateTime.Now;
 
 				// Now the same for the profiles
 				DataTable tProfiles = BusinessLogicLibrary.BLSA_SessionManager.GetTable(this, "Profile");
@@ -1092,6 +1096,7 @@ namespace DocumentRouter {
 
 				// Save
 				auSettings.WriteXml(sSettingsFile, System.Data.XmlWriteMode.WriteSchema);
+				Session["auXmlChanged"] = DateTime.Now;
 
 			} catch (Exception err) {
 				CCDynamicGrid1.SetError(err.Message);

@@ -132,7 +132,8 @@ namespace WebControls
 				string sValue = Page.Request.Form[FieldName(column)];
 				if (column.DataType == typeof(bool))
 					row[column] = sValue != null;
-				else if (sValue != null)
+				// An automatic number left empty keeps the number that the table gives the row.
+				else if (sValue != null && !(column.AutoIncrement && sValue.Length == 0))
 					row[column] = sValue.Length == 0 && column.DataType != typeof(string) ? DBNull.Value : Convert.ChangeType(sValue, column.DataType, CultureInfo.InvariantCulture);
 			}
 			return row;
@@ -268,11 +269,18 @@ namespace WebControls
 				writer.RenderBeginTag(HtmlTextWriterTag.Select);
 				if (AddEmptyElementToCombo)
 					RenderOption(writer, "", "", sValue);
+				bool bListed = sValue.Length == 0;
 				foreach (DataRow lookup in DataSetLookup.Tables[sLookupTable].Rows)
 				{
 					if (lookup.RowState != DataRowState.Deleted)
+					{
 						RenderOption(writer, lookup[sValueColumn].ToString(), lookup[sTextColumn].ToString(), sValue);
+						bListed |= lookup[sValueColumn].ToString() == sValue;
+					}
 				}
+				// A value that the row holds and the list lacks is offered too, so that an edit keeps it.
+				if (!bListed)
+					RenderOption(writer, sValue, sValue, sValue);
 				writer.RenderEndTag();
 			}
 			else
