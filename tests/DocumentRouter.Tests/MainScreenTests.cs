@@ -1,7 +1,9 @@
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace DocumentRouter.Tests
@@ -52,6 +54,127 @@ namespace DocumentRouter.Tests
             browser.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", archive);
             string folderId = browser.Options("LocationPane1$dpLocation1").Single(o => o.Value == folder).Key;
             browser.Post("LocationPane1$dpLocation1", folderId);
+        }
+
+        /// <summary>The rows (number, title) on the report pane's page.</summary>
+        private static string[][] ReportRows(Browser browser)
+        {
+            return Regex.Matches(browser.Page, "(ReportPane1\\$dgDocs\\$ctl\\d+)\\$ctl00&#39;,&#39;&#39;\\)\"[^>]*>(\\d+)</a>.*?\\1\\$ctl01&#39;,&#39;&#39;\\)\"[^>]*>([^<]*)<", RegexOptions.Singleline)
+                .Cast<Match>().Select(m => new[] { m.Groups[2].Value, WebUtility.HtmlDecode(m.Groups[3].Value) }).ToArray();
+        }
+
+        /// <summary>The target of the report pager's link to this page, or null.</summary>
+        private static string PagerLink(Browser browser, int page)
+        {
+            Match link = Regex.Match(browser.Page, "<a href=\"javascript:__doPostBack\\(&#39;(ReportPane1\\$dgDocs\\$ctl\\d+\\$ctl\\d+)&#39;,&#39;&#39;\\)\">" + page + "</a>");
+            return link.Success ? link.Groups[1].Value : null;
+        }
+
+        /// <summary>Opens the main screen behind the licence check and pages through the report to the title:
+        /// the target of its link, or null when no page lists it.</summary>
+        private static string ReportPageWith(Browser browser, string title)
+        {
+            browser.Get(SiteFixture.Behind("Default.aspx"));
+            for (int page = 2; ; page++)
+            {
+                string[] row = ReportRows(browser).FirstOrDefault(r => r[1] == title);
+                if (row != null)
+                    return Regex.Match(browser.Page, "__doPostBack\\(&#39;(ReportPane1\\$dgDocs\\$ctl\\d+\\$ctl00)&#39;,&#39;&#39;\\)\"[^>]*>" + row[0] + "<").Groups[1].Value;
+                if (PagerLink(browser, page) == null)
+                    return null;
+                browser.PostBack(PagerLink(browser, page), "");
+            }
+        }
+
+        /// <summary>The viewer's address of the shown document.</summary>
+        private static string Viewer(Browser browser)
+        {
+            return WebUtility.HtmlDecode(Regex.Match(browser.Page, "<iframe id=\"ContentFrame\" src=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        /// <summary>The inbox archive as the engine stand-in keeps it.</summary>
+        private XElement InboxFile()
+        {
+            return XDocument.Load(Path.Combine(site.RunFolder, "server", "Inkomend", "Inkomend.ald")).Root;
+        }
+
+        private DataRow[] LoggedActions(string action, string title)
+        {
+            var log = new DataSet();
+            log.ReadXml(Path.Combine(site.RunFolder, "site", "Data", "Logs", "LogActions.xml"));
+            return log.Tables["LogActions"].Select("Action = '" + action + "' AND Title = '" + title + "'");
+        }
+
+        [Fact]
+        public void ReportListsItsDocumentsPageByPageAndMyPostWhatWasSentToMe()
+        {
+            Select("Parkeervergunning").Click("btnSend", "SendToPane1$SelectedMail", "jan@localhost");
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get(SiteFixture.Behind("Default.aspx"));
+            Assert.Equal("Nieuwe post", jan.Fields()["ReportPane1$listReport"]);
+            string[][] first = ReportRows(jan);
+            Assert.Equal(5, first.Length);
+            Assert.EndsWith("?Database=Inkomende post&ItemID=" + first[0][0], Viewer(jan));
+            jan.PostBack(PagerLink(jan, 2), "");
+            string[][] second = ReportRows(jan);
+            Assert.NotEmpty(second);
+            Assert.Empty(second.Select(r => r[0]).Intersect(first.Select(r => r[0])));
+            jan.PostBack("ReportPane1$listReport", "", "ReportPane1$listReport", "Mijn post");
+            Assert.Contains(ReportRows(jan), r => r[1] == "Parkeervergunning");
+        }
+
+        [Fact]
+        public void HiddenReportDocumentLeavesTheNewPostWithTheUserAsRecipientAndIsLogged()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.PostBack(ReportPageWith(jan, "Melding storing"), "");
+            jan.Click("ReportPane1$m_btnHide");
+            Assert.Null(ReportPageWith(jan, "Melding storing"));
+            XElement item = InboxFile().Descendants("Item").Single(i => (string)i.Attribute("Title") == "Melding storing");
+            Assert.Equal("jan@localhost", item.Elements("Value").Single(v => (string)v.Attribute("Field") == "Verzonden aan").Value);
+            Assert.NotEmpty(LoggedActions("Hide document", "Melding storing"));
+        }
+
+        [Fact]
+        public void DeletedReportDocumentIsGoneFromTheArchiveAndLogged()
+        {
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.PostBack(ReportPageWith(jan, "Bezwaarschrift"), "");
+            jan.Click("ReportPane1$m_btnDelete");
+            Assert.DoesNotContain(InboxFile().Descendants("Item"), i => ((string)i.Attribute("Title")).StartsWith("Bezwaarschrift"));
+            Assert.NotEmpty(LoggedActions("Delete document", "Bezwaarschrift"));
+        }
+
+        [Fact]
+        public void RefreshBuildsTheArchiveAndTheReportListsTheUploadedDocument()
+        {
+            var user = new Browser("DOCROUTER\\jan", "jan");
+            user.Get(SiteFixture.Behind("UploadPage.aspx"));
+            PagesTests.Upload(user, SiteFixture.Behind("UploadProfile.aspx"), Inbox, "Post 2026", "Storingsrapport.txt", "Rapport van de storing aan de verwarming.",
+                "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Installatiebedrijf Warmte");
+            int id = (int)InboxFile().Descendants("Item").Single(i => (string)i.Attribute("Title") == "Storingsrapport.txt").Attribute("ID");
+            Assert.True((int)InboxFile().Attribute("LastBuiltID") < id);
+
+            var jan = new Browser("DOCROUTER\\jan", "jan");
+            jan.Get(SiteFixture.Behind("Default.aspx"));
+            jan.Click("ReportPane1$m_btnRefresh");
+            Assert.True((int)InboxFile().Attribute("LastBuiltID") >= id);
+            Assert.NotNull(ReportPageWith(jan, "Storingsrapport.txt"));
+        }
+
+        [Fact]
+        public void MailLinkBehindTheCheckShowsTheDocumentOrWarnsThatItIsDeleted()
+        {
+            Select("Aanmelding cursus").Click("btnSend", "SendToPane1$SelectedMail", "marie@localhost");
+            string mail = Directory.GetFiles(Path.Combine(site.RunFolder, "mail", "new")).Select(File.ReadAllText).Single(m => m.Contains("Subject: Nieuw document: Aanmelding cursus"));
+            string link = WebUtility.HtmlDecode(Regex.Match(mail, "href=\"([^\"]*)\"").Groups[1].Value).Replace("/DocumentRouter/", "/Behind/");
+            var marie = new Browser("DOCROUTER\\marie", "marie");
+            marie.Get(link);
+            Assert.EndsWith("&ItemID=" + ReportRows(marie).Single(r => r[1] == "Aanmelding cursus")[0], Viewer(marie));
+            marie.Click("ReportPane1$m_btnDelete");
+            marie.Get(link);
+            Assert.DoesNotContain(ReportRows(marie), r => r[1] == "Aanmelding cursus");
+            Assert.Contains("radalert('Document is reeds gewist.');", marie.Page);
         }
 
         [Fact]

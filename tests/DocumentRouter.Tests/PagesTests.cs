@@ -200,12 +200,19 @@ namespace DocumentRouter.Tests
             Assert.Matches("License File\\s+Error: License location not found!", text);
         }
 
-        [Fact]
-        public void ActionLogIsSearchedAndOpened()
+        /// <summary>An administrator who went from the action report to Settings, which the action log holds.</summary>
+        private static Browser AdminWhoOpenedSettings()
         {
             var admin = new Browser("DOCROUTER\\beheer", "beheer");
             admin.Get("ActionReport.aspx");
             admin.Click("btnSettings");
+            return admin;
+        }
+
+        [Fact]
+        public void ActionLogIsSearchedAndOpened()
+        {
+            Browser admin = AdminWhoOpenedSettings();
             admin.Get("ActionReport.aspx");
             admin.Click("btnSearch", "dpActions", "Settings clicked", "txtUserName", "beheer");
             Match row = Regex.Match(admin.Page, "return ShowPopupActionReport\\((\\d+)\\);\"[^>]*>\\1</a>");
@@ -218,11 +225,18 @@ namespace DocumentRouter.Tests
         }
 
         [Fact]
+        public void ActionReportBehindTheCheckShowsTheFoundActionsOnItsFirstLoad()
+        {
+            Browser admin = AdminWhoOpenedSettings();
+            admin.Get(SiteFixture.Behind("ActionReport.aspx"));
+            Assert.Matches("^Gevonden acties \\(\\d+\\)$", admin.Text("lblDocuments"));
+            Assert.Contains(">Settings clicked<", admin.Page);
+        }
+
+        [Fact]
         public void ActionLogIsExportedAsTheSpreadsheetAloneWithoutAnError()
         {
-            var admin = new Browser("DOCROUTER\\beheer", "beheer");
-            admin.Get("ActionReport.aspx");
-            admin.Click("btnSettings");
+            Browser admin = AdminWhoOpenedSettings();
             admin.Get("ActionReport.aspx");
             admin.Click("btnSearch", "dpActions", "Settings clicked");
             string eventLog = Path.Combine(site.RunFolder, "eventlog", "DocumentRouter");
@@ -234,20 +248,15 @@ namespace DocumentRouter.Tests
             Assert.Equal(entries, Directory.GetFiles(eventLog).Length);
         }
 
-        [Fact]
-        public void UploadedDocumentIsAddedWithItsProfileAndLogged()
+        /// <summary>On the upload page that the user has open, uploads a file to the folder and with the profile
+        /// values chosen in the upload profile page, handed over as the page's script does.</summary>
+        internal static void Upload(Browser user, string profilePage, string archive, string folder, string file, string text, params string[] profileValues)
         {
-            // The user comes from the main screen, where the Location tab set the profile to a location.
-            var user = new Browser("DOCROUTER\\jan", "jan");
-            user.Get("Default.aspx");
-            user.Click("btnTabSearch");
-            user.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Inkomend/Inkomend.ald", "SearchPane1$textPhrase", "begroting");
-            user.Click("btnTabLocation");
-            user.Get("UploadPage.aspx");
             var profile = new Browser(user);
-            profile.Get("UploadProfile.aspx");
-            profile.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", "alchemy://localhost:3234/Archief/Archief.ald");
-            profile.Click("btnSave", "LocationPane1$dpLocation1", "1", "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Kantoorhandel Stoel", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "99");
+            profile.Get(profilePage);
+            profile.PostBack("LocationPane1$dpLocation0", "", "LocationPane1$dpLocation0", archive);
+            string folderId = profile.Options("LocationPane1$dpLocation1").Single(o => o.Value == folder).Key;
+            profile.Click("btnSave", new[] { "LocationPane1$dpLocation1", folderId }.Concat(profileValues).ToArray());
             // The page's fields, and the values the upload profile hands over, sent as a browser sends a form with a file.
             var fields = user.Fields();
             fields["DatabaseHidden"] = profile.Fields()["HiddenDatabase"];
@@ -260,8 +269,22 @@ namespace DocumentRouter.Tests
                 part.Headers.ContentType = null;
                 upload.Add(part, field.Key);
             }
-            upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("Factuur voor twee bureaustoelen.")), "FileUpload1", "Stoelen.txt");
+            upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes(text)), "FileUpload1", file);
             user.Send(upload);
+        }
+
+        [Fact]
+        public void UploadedDocumentIsAddedWithItsProfileAndLogged()
+        {
+            // The user comes from the main screen, where the Location tab set the profile to a location.
+            var user = new Browser("DOCROUTER\\jan", "jan");
+            user.Get("Default.aspx");
+            user.Click("btnTabSearch");
+            user.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Inkomend/Inkomend.ald", "SearchPane1$textPhrase", "begroting");
+            user.Click("btnTabLocation");
+            user.Get("UploadPage.aspx");
+            Upload(user, "UploadProfile.aspx", ArchiveFixture.Archive, "Facturen", "Stoelen.txt", "Factuur voor twee bureaustoelen.",
+                "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Kantoorhandel Stoel", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "99");
             Assert.Null(user.Text("lblError"));
             Assert.Contains("Stoelen.txt", user.Page);
 
@@ -271,6 +294,24 @@ namespace DocumentRouter.Tests
             jan.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Archief/Archief.ald", "SearchPane1$textProfile", "stoel");
             Assert.Contains(">Stoelen.txt<", jan.Page);
             Assert.Contains("<Action>Document uploaded</Action>", File.ReadAllText(SiteFile("Data", "Logs", "LogActions.xml")));
+        }
+
+        [Fact]
+        public void UploadPagesBehindTheCheckSetThemselvesUpAndTheirTabsOpenTheMainScreen()
+        {
+            // A new session that has not seen the main screen.
+            var user = new Browser("DOCROUTER\\jan", "jan");
+            user.Get(SiteFixture.Behind("UploadPage.aspx"));
+            Upload(user, SiteFixture.Behind("UploadProfile.aspx"), ArchiveFixture.Archive, "Facturen", "Bureaulampen.txt", "Factuur voor drie bureaulampen.",
+                "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Verlichting Licht", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "45");
+            Assert.Null(user.Text("lblError"));
+            Assert.Contains("Title=\"Bureaulampen.txt\"", File.ReadAllText(Path.Combine(site.RunFolder, "server", "Archief", "Archief.ald")));
+
+            user.Click("btnTabSearch");
+            Assert.Contains("id=\"SearchPane1_dpDatabases\"", user.Page);
+            user.Get(SiteFixture.Behind("UploadPage.aspx"));
+            user.Click("btnTabReport");
+            Assert.StartsWith("Documenten (", user.Text("ReportPane1_lblDocuments"));
         }
 
         [Fact]

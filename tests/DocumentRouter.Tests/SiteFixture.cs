@@ -47,7 +47,10 @@ namespace DocumentRouter.Tests
                     using (var client = new HttpClient())
                     {
                         if (client.GetAsync(Url("Default.aspx")).Result.StatusCode == HttpStatusCode.Unauthorized)
+                        {
+                            BehindTheCheck.Write(Path.Combine(RunFolder, "site"));
                             return;
+                        }
                     }
                 }
                 catch (AggregateException)
@@ -61,6 +64,12 @@ namespace DocumentRouter.Tests
         public static string Url(string page)
         {
             return "http://localhost:" + Port + "/DocumentRouter/" + page;
+        }
+
+        /// <summary>The copy of a licence-checking page whose first load goes on behind the check (BehindTheCheck).</summary>
+        public static string Behind(string page)
+        {
+            return "http://localhost:" + Port + "/Behind/" + page;
         }
 
         public void Dispose()
