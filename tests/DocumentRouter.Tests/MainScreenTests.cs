@@ -56,11 +56,11 @@ namespace DocumentRouter.Tests
             browser.Post("LocationPane1$dpLocation1", folderId);
         }
 
-        /// <summary>The rows (number, title) on the report pane's page.</summary>
+        /// <summary>The rows (number, title, target of the row's link) on the report pane's page.</summary>
         private static string[][] ReportRows(Browser browser)
         {
             return Regex.Matches(browser.Page, "(ReportPane1\\$dgDocs\\$ctl\\d+)\\$ctl00&#39;,&#39;&#39;\\)\"[^>]*>(\\d+)</a>.*?\\1\\$ctl01&#39;,&#39;&#39;\\)\"[^>]*>([^<]*)<", RegexOptions.Singleline)
-                .Cast<Match>().Select(m => new[] { m.Groups[2].Value, WebUtility.HtmlDecode(m.Groups[3].Value) }).ToArray();
+                .Cast<Match>().Select(m => new[] { m.Groups[2].Value, WebUtility.HtmlDecode(m.Groups[3].Value), m.Groups[1].Value + "$ctl00" }).ToArray();
         }
 
         /// <summary>The target of the report pager's link to this page, or null.</summary>
@@ -79,10 +79,11 @@ namespace DocumentRouter.Tests
             {
                 string[] row = ReportRows(browser).FirstOrDefault(r => r[1] == title);
                 if (row != null)
-                    return Regex.Match(browser.Page, "__doPostBack\\(&#39;(ReportPane1\\$dgDocs\\$ctl\\d+\\$ctl00)&#39;,&#39;&#39;\\)\"[^>]*>" + row[0] + "<").Groups[1].Value;
-                if (PagerLink(browser, page) == null)
+                    return row[2];
+                string next = PagerLink(browser, page);
+                if (next == null)
                     return null;
-                browser.PostBack(PagerLink(browser, page), "");
+                browser.PostBack(next, "");
             }
         }
 
@@ -90,6 +91,19 @@ namespace DocumentRouter.Tests
         private static string Viewer(Browser browser)
         {
             return WebUtility.HtmlDecode(Regex.Match(browser.Page, "<iframe id=\"ContentFrame\" src=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        /// <summary>The notification mails of the document with this title, as the mail sink keeps them.</summary>
+        private string[] Mails(string title)
+        {
+            return Directory.GetFiles(Path.Combine(site.RunFolder, "mail", "new")).Select(File.ReadAllText)
+                .Where(m => m.Contains("Subject: Nieuw document: " + title)).ToArray();
+        }
+
+        /// <summary>The link to the document in a notification mail.</summary>
+        private static string Link(string mail)
+        {
+            return WebUtility.HtmlDecode(Regex.Match(mail, "href=\"([^\"]*)\"").Groups[1].Value);
         }
 
         /// <summary>The inbox archive as the engine stand-in keeps it.</summary>
@@ -166,8 +180,7 @@ namespace DocumentRouter.Tests
         public void MailLinkBehindTheCheckShowsTheDocumentOrWarnsThatItIsDeleted()
         {
             Select("Aanmelding cursus").Click("btnSend", "SendToPane1$SelectedMail", "marie@localhost");
-            string mail = Directory.GetFiles(Path.Combine(site.RunFolder, "mail", "new")).Select(File.ReadAllText).Single(m => m.Contains("Subject: Nieuw document: Aanmelding cursus"));
-            string link = WebUtility.HtmlDecode(Regex.Match(mail, "href=\"([^\"]*)\"").Groups[1].Value).Replace("/DocumentRouter/", "/Behind/");
+            string link = Link(Mails("Aanmelding cursus").Single()).Replace("/DocumentRouter/", "/Behind/");
             var marie = new Browser("DOCROUTER\\marie", "marie");
             marie.Get(link);
             Assert.EndsWith("&ItemID=" + ReportRows(marie).Single(r => r[1] == "Aanmelding cursus")[0], Viewer(marie));
@@ -205,7 +218,7 @@ namespace DocumentRouter.Tests
         public void SelectedDocumentIsShownInTheViewer()
         {
             Browser browser = Select("Jaarverslag 2025");
-            string viewer = WebUtility.HtmlDecode(Regex.Match(browser.Page, "<iframe id=\"ContentFrame\" src=\"([^\"]*)\"").Groups[1].Value);
+            string viewer = Viewer(browser);
             Assert.Contains("AlchemyWeb/ViewItemPage.aspx?Database=Inkomende post&ItemID=5", viewer);
             browser.Get(viewer);
             Assert.Equal("Jaarverslag 2025", browser.Text("ItemTitle"));
@@ -278,16 +291,15 @@ namespace DocumentRouter.Tests
             Browser browser = Select("Klacht levering");
             browser.Click("btnSend", "SendToPane1$SelectedMail", "marie@localhost; jan@localhost; MARIE@localhost");
             Assert.Null(browser.Text("lblError"));
-            string[] mails = Directory.GetFiles(Path.Combine(site.RunFolder, "mail", "new")).Select(File.ReadAllText)
-                .Where(m => m.Contains("Subject: Nieuw document: Klacht levering")).ToArray();
+            string[] mails = Mails("Klacht levering");
             Assert.Equal(2, mails.Length);
             string mail = mails.Single(m => m.Contains("To: marie@localhost"));
             Assert.Contains("Afzender: Pietersen", mail);
-            string link = Regex.Match(mail, "href=\"([^\"]*)\"").Groups[1].Value;
+            string link = Link(mail);
             Assert.Contains("/DocumentRouter/Default.aspx?Page=", link);
             // The link opens the main screen, where the licence check, which stays in force, stops it.
             var marie = new Browser("DOCROUTER\\marie", "marie");
-            marie.Get(WebUtility.HtmlDecode(link));
+            marie.Get(link);
             Assert.Equal("Applicatie is niet goed geinstalleerd, neem contact op met uw beheerder.", marie.Text("lblError"));
         }
 
