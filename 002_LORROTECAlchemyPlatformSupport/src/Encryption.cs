@@ -95,16 +95,14 @@ namespace LORROTEC.Alchemy.Platform.Support
                 byte[] effectiveData;
                 string effectiveKey;
 
-                FileStream Keystream = File.Open(KeyFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-
-                BinaryReader reader = new BinaryReader(Keystream);
-
-                // Garbage 1 byte.
-                dataLen = (int)reader.BaseStream.Length - 1;
-                reader.ReadByte();
-                data = reader.ReadBytes(dataLen);
-                reader.Close();
-                Keystream.Close();
+                using (FileStream Keystream = File.Open(KeyFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
+                using (BinaryReader reader = new BinaryReader(Keystream))
+                {
+                    // Garbage 1 byte.
+                    dataLen = (int)reader.BaseStream.Length - 1;
+                    reader.ReadByte();
+                    data = reader.ReadBytes(dataLen);
+                }
 
                 // After we have the data, convert it to a smaller key.  Hash functions work better
                 // on longer keys than smaller ones.
@@ -157,7 +155,7 @@ namespace LORROTEC.Alchemy.Platform.Support
                 CryptoStream CSDecrypt = new CryptoStream(MSDecrypt, _rc2.CreateDecryptor(), CryptoStreamMode.Write);
                 CSDecrypt.Write(InputBytes, 0, InputBytes.Length);
                 CSDecrypt.FlushFinalBlock();
-                return Encoder.GetString(MSDecrypt.ToArray());
+                return Encoding.UTF8.GetString(MSDecrypt.ToArray());
             }
             catch (Exception ex)
             {
@@ -178,7 +176,7 @@ namespace LORROTEC.Alchemy.Platform.Support
         {
             try
             {
-                byte[] ConvertedData = Encoder.GetBytes(stringToEncrypt);
+                byte[] ConvertedData = Encoding.UTF8.GetBytes(stringToEncrypt);
                 MemoryStream MSEncrypt = new MemoryStream();
                 CryptoStream CSEncrypt = new CryptoStream(MSEncrypt, _rc2.CreateEncryptor(), CryptoStreamMode.Write);
                 CSEncrypt.Write(ConvertedData, 0, ConvertedData.Length);

@@ -11,6 +11,7 @@ namespace AltaLix
     /// </summary>
     [Guid("1B5EF454-EB4E-4406-8E2F-6EE7CAFA3F65")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("This")]
     [ComImport]
     public interface IApplication

@@ -10,6 +10,7 @@ namespace AltaLix
     /// </summary>
     [Guid("40DE0351-53CA-4F4D-9B22-41CE79E1122F")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IBuilder
     {

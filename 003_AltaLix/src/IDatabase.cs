@@ -11,6 +11,7 @@ namespace AltaLix
     [Guid("70D6BFB0-F6CC-437E-97DA-5DF4E6F16A8D")]
     [DefaultMember("This")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IDatabase
     {

@@ -10,6 +10,7 @@ namespace AltaLix
     /// </summary>
     [Guid("BB173BF1-2AC1-4DD5-979D-07F9DC14B956")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IDatabases : IEnumerable
     {

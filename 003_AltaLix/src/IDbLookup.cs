@@ -9,6 +9,7 @@ namespace AltaLix
   /// </summary>
   [Guid("A294431A-C066-4697-BC41-99F46B109F0E")]
   [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+  [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
   [ComImport]
   public interface IDbLookup
   {

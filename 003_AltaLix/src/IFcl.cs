@@ -9,6 +9,7 @@ namespace AltaLix
     /// </summary>
     [Guid("C5F1D53B-E5D9-450A-A210-023E65A7E3D1")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IFcl
     {

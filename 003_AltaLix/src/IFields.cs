@@ -10,6 +10,7 @@ namespace AltaLix
     /// </summary>
     [Guid("723A5AD6-ABFE-4466-B3CC-CC7CED81CDBE")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IFields : IEnumerable
     {

@@ -8,6 +8,7 @@ namespace AltaLix
     /// </summary>
     [Guid("1C69D2E4-338F-4892-B9C6-82C7F30A7904")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComImport]
     public interface IFrameX
     {

@@ -961,11 +961,12 @@ namespace AltaLix
         }
 
         /// <summary>
-        /// Unadvises nothing and releases nothing. Subscriptions end only through the remove_
-        /// accessors.
+        /// Unadvises every sink still advised and releases the connection point, as the remove_
+        /// accessors do for the last sink.
         /// </summary>
         public void Dispose()
         {
+            EventProviderCleanup.Release(ref this.m_ConnectionPoint, ref this.m_aEventSinkHelpers, sink => ((_IApplicationEvents_SinkHelper)sink).m_dwCookie);
         }
 
         /// <summary>

@@ -180,9 +180,9 @@ namespace TopMenu
 		{
 			string c="";
 			c = "	<script language='javascript'>"; 
-			// The function returns false in both branches, so the caller's default action is
-			// always cancelled.
-			c = c + "function deletefu(verwijdertext){if (confirm('Weet u zeker dat u ' + verwijdertext + ' wilt verwijderen.')){ return false;} event.returnValue=false; event.cancel = true; return false;}\n";
+			// The caller's default action goes on when the delete is confirmed and is cancelled
+			// otherwise.
+			c = c + "function deletefu(verwijdertext){if (confirm('Weet u zeker dat u ' + verwijdertext + ' wilt verwijderen.')){ return true;} event.returnValue=false; event.cancel = true; return false;}\n";
 			
 			c = c + "function doback(){"+item+".Text = 'Even geduld a.u.b...u gaat terug naar vorig scherm.';}\n";
 			c = c + "function dorefresh(){"+item+".Text = 'Even geduld a.u.b... gegevens worden opnieuw opgehaald.';}\n";
@@ -275,9 +275,8 @@ namespace TopMenu
 			url = HttpUtility.JavaScriptStringEncode(url);
 			if (ReturnValue)
 			{
-				// Assigns the dialog result to the word return, which is a reserved word, so this
-				// branch produces script that the browser rejects.
-				s = s + "return = window.showModalDialog(\""+url+"\",null,\"dialogWidth:"+width.ToString()+"px;dialogHeight:"+height.ToString()+"px;scrollbars:"+ YesNo(Scrollbars)+";resizable:"+YesNo(Resizable)+";status:"+YesNo(status)+";help:"+YesNo(help)+";center:"+YesNo(center)+"\");";		
+				// The dialog's result becomes this window's return value.
+				s = s + "window.returnValue = window.showModalDialog(\""+url+"\",null,\"dialogWidth:"+width.ToString()+"px;dialogHeight:"+height.ToString()+"px;scrollbars:"+ YesNo(Scrollbars)+";resizable:"+YesNo(Resizable)+";status:"+YesNo(status)+";help:"+YesNo(help)+";center:"+YesNo(center)+"\");";		
 			}
 			else if (Modeless)
 			{
@@ -302,9 +301,8 @@ namespace TopMenu
 
 		public string OpenInDialog(string DialogFile, string LocatiePaginaTeOpenen, string PaginaTitel, int width, int height)
 		{
-			// Title and page are concatenated into the query string without URL encoding, so
-			// characters like & or # in them split or cut the parameters.
-			return Dialog(DialogFile+"?dialog_title="+PaginaTitel+"&dialog_page="+LocatiePaginaTeOpenen,width,height,false, false,false, true, false ,false ,true ,true);
+			// Title and page are URL encoded, so characters like & or # in them stay in their parameter.
+			return Dialog(DialogFile+"?dialog_title="+HttpUtility.UrlEncode(PaginaTitel)+"&dialog_page="+HttpUtility.UrlEncode(LocatiePaginaTeOpenen),width,height,false, false,false, true, false ,false ,true ,true);
 		}
 		public string OpenInDialog(string DialogFile, string LocatiePaginaTeOpenen, string PaginaTitel, int width, int height,bool GoBack, bool ReturnValue, bool Resizeable, bool status, bool help, bool center)
 		{

@@ -64,21 +64,9 @@ namespace Dorlator.WebControls
 
 		public DateTime GetDateTime()
 		{
-			// Returned unchanged when the text cannot be parsed, so callers cannot tell a bad
-			// entry from this date.
-			DateTime datetime = new DateTime(2006,01,01);
-
-			try
-			{
-				datetime = DateTime.ParseExact(this.Text, m_sFormat, null);
-			}
-			catch(Exception exp)
-			{
-				string f = exp.Message;
-
-			}
-
-			return datetime;
+			// Text that is empty or does not match the format throws FormatException to the
+			// caller, so a bad entry is never taken for a date.
+			return DateTime.ParseExact(this.Text, m_sFormat, null);
 		}
 		
 
