@@ -193,5 +193,13 @@ namespace DocumentRouter.Tests
             Assert.True(Client.Build(ArchiveFixture.Archive, "", "", "", 0, true));
             Assert.Contains("No documents", Client.GetError());
         }
+
+        [Fact]
+        public void DatabasePasswordIsChangedWithTheOldOne()
+        {
+            Assert.True(Client.SetDatabasePassword(ArchiveFixture.Inbox, "", "geheim"), Client.GetError());
+            Assert.False(Client.SetDatabasePassword(ArchiveFixture.Inbox, "fout", "anders"));
+            Assert.True(Client.SetDatabasePassword(ArchiveFixture.Inbox, "geheim", ""), Client.GetError());
+        }
     }
 }

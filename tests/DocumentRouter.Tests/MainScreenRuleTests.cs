@@ -1,11 +1,16 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
+using System.Web.UI.WebControls;
 using BusinessLogicLibrary;
+using Dorlator.WebControls;
+using DocumentRouter;
 using GenericControls;
 using Xunit;
 
@@ -49,10 +54,48 @@ namespace DocumentRouter.Tests
 
             string changed = BLAB_AbstractBusinessClass.TamperProofStringEncode("alchemy://localhost:3234/Inkomend/Inkomend.ald@4@marie#localhost", "sleutel").Split('-')[0] + "-" + link.Split('-')[1];
             Assert.Throws<ArgumentException>(() => BLAB_AbstractBusinessClass.TamperProofStringDecode(ref changed, "sleutel"));
+
+            // A check value changed in a byte that is no text of its own is refused as well.
+            for (int item = 1; ; item++)
+            {
+                string[] parts = BLAB_AbstractBusinessClass.TamperProofStringEncode("alchemy://localhost:3234/Inkomend/Inkomend.ald@" + item + "@marie#localhost", "sleutel").Split('-');
+                byte[] mac = Convert.FromBase64String(parts[1]);
+                int i = Array.FindIndex(mac, b => b >= 0xF8);
+                if (i < 0)
+                    continue;
+                mac[i] ^= 1;
+                string forged = parts[0] + "-" + Convert.ToBase64String(mac);
+                Assert.Throws<ArgumentException>(() => BLAB_AbstractBusinessClass.TamperProofStringDecode(ref forged, "sleutel"));
+                break;
+            }
+        }
+
+        [Fact]
+        public void DateFieldsKeepTheirDateAndRefuseTextThatIsNoDate()
+        {
+            // A profile date field hands out day-month-year and takes it back, under a month-first culture too.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                var table = new Table();
+                var date = new CtrlBuilder("Ontvangen", "ProfileOntvangen", CtrlTypeEnum.CtrlDate, ref table, true, "", null);
+                date.Value = "05-03-2024";
+                Assert.Equal("05-03-2024", date.Value);
+                date.Value = "25-03-2024";
+                Assert.Equal("25-03-2024", date.Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            // No date, or text that is no date, is no date at all.
+            Assert.Throws<FormatException>(() => new CCDatePicker().GetDate());
+            Assert.Throws<FormatException>(() => new CCDateTimeTextBox { Text = "morgen" }.GetDateTime());
         }
 
         /// <summary>The administrator changes a setting in the Settings grid.</summary>
-        private static void SetSetting(string key, string value)
+        internal static void SetSetting(string key, string value)
         {
             var admin = new Browser("DOCROUTER\\beheer", "beheer");
             admin.Get("Settings.aspx");

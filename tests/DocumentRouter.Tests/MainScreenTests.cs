@@ -272,6 +272,20 @@ namespace DocumentRouter.Tests
             string export = Path.Combine(site.RunFolder, "export", "Archief");
             Assert.Contains("schilderwerk", File.ReadAllText(Directory.GetFiles(export, "*_Offerte schilderwerk.txt").Single()));
             Assert.Contains("Schildersbedrijf Kwast", File.ReadAllText(Directory.GetFiles(export, "*_Offerte schilderwerk.txt.xml").Single()));
+
+            // A recipient list that cannot be written is reported, not passed over.
+            browser = Select("Factuur energie");
+            ChooseLocation(browser, Archive, "Facturen");
+            MainScreenRuleTests.SetSetting("SendToField", "Paginas");
+            try
+            {
+                browser.Click("btnStore", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "80");
+            }
+            finally
+            {
+                MainScreenRuleTests.SetSetting("SendToField", "Verzonden aan");
+            }
+            Assert.Equal("Kan e-mail niet toevoegen aan document, probeer het later nogmaals.", browser.Text("lblError"));
         }
 
         [Fact]

@@ -67,6 +67,26 @@ namespace DocumentRouter.Tests
             jan.Get("Settings.aspx");
             Assert.Equal("Gebruiker 'DOCROUTER\\jan' is niet geauthoriseerd voor deze pagina", jan.Text("lblError"));
             Assert.DoesNotContain("CCDynamicGrid1", jan.Page);
+
+            // A postback of the grid changes nothing either; the page still leads back to the main screen.
+            jan.PostBack("CCDynamicGrid1", "Edit:0");
+            jan.PostBack("CCDynamicGrid1", "SaveEdit", "CCDynamicGrid1$f2", "Gewijzigd door jan");
+            Assert.Equal("Gebruiker 'DOCROUTER\\jan' is niet geauthoriseerd voor deze pagina", jan.Text("lblError"));
+            Assert.DoesNotContain("Gewijzigd door jan", File.ReadAllText(Path.Combine(site.RunFolder, "site", "Data", "auSettings.xml")));
+            Assert.EndsWith("Default.aspx", jan.Click("btnDocRouter").RequestMessage.RequestUri.AbsolutePath);
+        }
+
+        [Fact]
+        public void ActionsLoggedAtTheSameTimeAreAllKept()
+        {
+            var admins = Enumerable.Range(0, 12).Select(i => new Browser("DOCROUTER\\beheer", "beheer")).ToArray();
+            foreach (Browser admin in admins)
+                admin.Get("ActionReport.aspx");
+            string logs = Path.Combine(site.RunFolder, "site", "Data", "Logs", "LogActions.xml");
+            Func<int> logged = () => File.Exists(logs) ? Regex.Matches(File.ReadAllText(logs), "<Action>Settings clicked</Action>").Count : 0;
+            int before = logged();
+            System.Threading.Tasks.Parallel.ForEach(admins, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = admins.Length }, admin => admin.Click("btnSettings"));
+            Assert.Equal(before + 12, logged());
         }
 
         [Fact]

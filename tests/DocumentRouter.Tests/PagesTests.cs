@@ -198,6 +198,12 @@ namespace DocumentRouter.Tests
             Assert.Matches("Alchemy Version\\s+Archive engine stand-in", text);
             Assert.Matches("Alchemy Server Role\\s+Secretariaat", text);
             Assert.Matches("License File\\s+Error: License location not found!", text);
+
+            // Sessions that start together are each counted once.
+            int before = int.Parse(Regex.Match(text, "Current sessions\\s+(\\d+)").Groups[1].Value);
+            System.Threading.Tasks.Parallel.For(0, 12, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = 12 }, i => new Browser("DOCROUTER\\marie", "marie").Get("Help.aspx"));
+            jan.Get("Info.aspx");
+            Assert.Matches("Current sessions\\s+" + (before + 12) + "\\s", Regex.Replace(jan.Page, "<[^>]+>", " "));
         }
 
         /// <summary>An administrator who went from the action report to Settings, which the action log holds.</summary>
@@ -294,6 +300,20 @@ namespace DocumentRouter.Tests
             jan.Click("SearchPane1$m_btnSearch", "SearchPane1$dpDatabases", "alchemy://localhost:3234/Archief/Archief.ald", "SearchPane1$textProfile", "stoel");
             Assert.Contains(">Stoelen.txt<", jan.Page);
             Assert.Contains("<Action>Document uploaded</Action>", File.ReadAllText(SiteFile("Data", "Logs", "LogActions.xml")));
+
+            // With adding switched off, an upload from a page opened before is not stored.
+            user.Get("UploadPage.aspx");
+            MainScreenRuleTests.SetSetting("AllowAdd", "false");
+            try
+            {
+                Upload(user, "UploadProfile.aspx", ArchiveFixture.Archive, "Facturen", "Tafels.txt", "Factuur voor vier tafels.",
+                    "ProfilePane1$ProfileAfzender$ProfileAfzender_txt", "Kantoorhandel Stoel", "ProfilePane1$ProfileBedrag$ProfileBedrag_txt", "120");
+            }
+            finally
+            {
+                MainScreenRuleTests.SetSetting("AllowAdd", "TRUE");
+            }
+            Assert.DoesNotContain("Title=\"Tafels.txt\"", File.ReadAllText(Path.Combine(site.RunFolder, "server", "Archief", "Archief.ald")));
         }
 
         [Fact]

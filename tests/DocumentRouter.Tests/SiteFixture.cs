@@ -32,6 +32,8 @@ namespace DocumentRouter.Tests
 
         public SiteFixture()
         {
+            // Browsers that the tests run at the same time each get a connection of their own.
+            ServicePointManager.DefaultConnectionLimit = 16;
             var info = new ProcessStartInfo("bash", Path.Combine(ArchiveFixture.RepositoryRoot, "start.sh")) { UseShellExecute = false };
             info.EnvironmentVariables["DOCROUTER_NO_BUILD"] = "1";
             info.EnvironmentVariables["DOCROUTER_PORT"] = Port.ToString();

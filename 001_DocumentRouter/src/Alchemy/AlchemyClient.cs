@@ -1036,9 +1036,8 @@ namespace Alchemy
 
             try
             {
-                // Null group and group password are passed here. Selecting therefore depends on
-                // how SelectDatabase treats them.
-                if( !SelectDatabase(szDatabasePath, ref pAlchemyDatabase, szOldPassword, null, null) )
+                // No group and no group password: the database is opened with the old password alone.
+                if( !SelectDatabase(szDatabasePath, ref pAlchemyDatabase, szOldPassword, "", "") )
                     return false;
 
                 string szRight = szOldPassword;
@@ -2022,7 +2021,7 @@ namespace Alchemy
                 string sSearch = szDatabasePath;
 
                 sSearch = sSearch.ToLower();
-                sSearch.Replace(".ald", "\\Files");
+                sSearch = sSearch.Replace(".ald", "\\Files");
 
 
                 // The purge scan runs only when this folder exists. Otherwise the method still
@@ -2094,7 +2093,7 @@ namespace Alchemy
                 string sSearch = szDatabasePath;
 
                 sSearch = sSearch.ToLower();
-                sSearch.Replace(".ald", "\\MailStore");
+                sSearch = sSearch.Replace(".ald", "\\MailStore");
 
 
                 if( System.IO.Directory.Exists( sSearch ) )
@@ -2164,8 +2163,10 @@ namespace Alchemy
             
 
             string[] szFiles = System.IO.Directory.GetFiles(szGlobalSearch, "*.*");
-            foreach( string szFile in szFiles )
+            foreach( string szFilePath in szFiles )
             {
+                // The listing gives full paths; the name is put after the folder below.
+                string szFile = System.IO.Path.GetFileName(szFilePath);
                 // Each file is matched against the built documents by full path,
                 // case-insensitively. It is deleted only if it belongs to a built document and not
                 // to one still waiting in the unbuilt range.
@@ -2326,6 +2327,7 @@ namespace Alchemy
                                     // FileInfo.Length cannot be read once the file is gone. A
                                     // failed delete is skipped without counting.
                                     System.IO.FileInfo pFileInfo = new FileInfo(szPath);
+                                    long nFileLength = pFileInfo.Length;
                                     System.IO.File.Delete(szPath);
 
                                     // The console line is written only when asked for, which suits
@@ -2333,7 +2335,7 @@ namespace Alchemy
                                     if( bPrintPurgedFiles ) System.Console.WriteLine("Purge: {0}", szPath);
 
                                     nFilesPurged++;
-                                    dBytesFreed+= pFileInfo.Length;
+                                    dBytesFreed+= nFileLength;
                                 }
                                 catch
                                 {
@@ -2371,10 +2373,11 @@ namespace Alchemy
             //Do the same for sub folders
             string[] szFolders = System.IO.Directory.GetDirectories(szGlobalSearch, "*.*");
             // Sub folders are walked after the files of this folder, with the same root and the
-            // same running totals.
+            // same running totals. The listing gives full paths; the sub folder goes on below this
+            // folder, relative to the root.
             foreach( string szSubFolder in szFolders )
             {
-                PurgeAlchemyBuildDocuments(ref pAuDB, szRootFolder, szSubFolder, ref nFilesPurged, ref dBytesFreed, bPrintPurgedFiles);
+                PurgeAlchemyBuildDocuments(ref pAuDB, szRootFolder, System.IO.Path.Combine(szFolder, System.IO.Path.GetFileName(szSubFolder)), ref nFilesPurged, ref dBytesFreed, bPrintPurgedFiles);
             }
 
 
@@ -4033,8 +4036,9 @@ namespace Alchemy
                     {
                         string sSearch;
                     
+                        // The listing gives full paths; the name is put after the folder.
                         sSearch = szSearchFolder;
-                        sSearch += szFolder2;
+                        sSearch += System.IO.Path.GetFileName(szFolder2);
                     
                         // A sub folder that was not removed counts as content, so its parent is
                         // kept.
@@ -4061,7 +4065,7 @@ namespace Alchemy
                 {
                     string szTmp;
                     szTmp = szSearchFolder + "*.*";
-                    szTmp.Replace("\\*.*","");
+                    szTmp = szTmp.Replace("\\*.*","");
 
                     // Only an empty directory can be deleted. Any failure returns false so the
                     // parent keeps this folder counted as content.
@@ -6215,7 +6219,7 @@ namespace Alchemy
                         {
                             //Remove the parent if parent doc is a folder containing no children
                             Item pItemMoreParent;
-                            pItemMoreParent = pItemParent;
+                            pItemMoreParent = pItemParent.Navigate(AuPosEnum.auPosParent);
                             
                             //Only delete parent if parent doc is a folder containing no children
                             if( pItemParent.IsFolder && !pItemParent.HasChildren )

@@ -53,10 +53,9 @@ namespace Alchemy
             if (!ExecuteRequest(sRequest, ref sResponse))
                 return false;
 
-            // If the response has no Repository element, dtRepos is null and the loop throws a
-            // NullReferenceException. That exception is not caught here, because only
-            // ExecuteRequest traps errors.
-            DataTable dtRepos = String2DataSet(ref sResponse).Tables["Repository"];
+            DataTable dtRepos = RepositoryTable(sResponse);
+            if (dtRepos == null)
+                return false;
 
             foreach (DataRow drRepos in dtRepos.Rows)
             {
@@ -75,11 +74,32 @@ namespace Alchemy
             if (!ExecuteRequest(sRequest, ref sResponse))
                 return false;
 
-            // dtRepository may come back null while the method still returns true, when the
-            // response holds no Repository table.
-            dtRepository = String2DataSet(ref sResponse).Tables["Repository"];
+            DataTable dtRepos = RepositoryTable(sResponse);
+            if (dtRepos == null)
+                return false;
+            dtRepository = dtRepos;
 
             return true;
+        }
+
+        /// <summary>
+        /// The Repository table of a response, or null with Error set when the response is no XML
+        /// or holds no Repository element.
+        /// </summary>
+        private DataTable RepositoryTable(string sResponse)
+        {
+            try
+            {
+                DataTable dtRepos = String2DataSet(ref sResponse).Tables["Repository"];
+                if (dtRepos == null)
+                    m_sError = "Error Response: no Repository";
+                return dtRepos;
+            }
+            catch (Exception e)
+            {
+                m_sError = "Error Response: " + e.Message;
+                return null;
+            }
         }
        
         /// <summary>
@@ -94,10 +114,9 @@ namespace Alchemy
             string sResponse = "";
 
             // The title and the item id are placed into the template by plain text replacement,
-            // with no XML escaping. A title that contains '<' or '&' makes the request malformed.
-            // The empty element pairs in the GetChildren template must stay exactly as written for
-            // this to match.
-            sRequest = sRequest.Replace("<RepositoryTitle></RepositoryTitle>", "<RepositoryTitle>" + sAuDbTitle + "</RepositoryTitle>");
+            // the title XML-escaped. The empty element pairs in the GetChildren template must stay
+            // exactly as written for this to match.
+            sRequest = sRequest.Replace("<RepositoryTitle></RepositoryTitle>", "<RepositoryTitle>" + SecurityElement.Escape(sAuDbTitle) + "</RepositoryTitle>");
             sRequest = sRequest.Replace("<RepositoryItemID></RepositoryItemID>", "<RepositoryItemID>" + IItemId.ToString() + "</RepositoryItemID>");
 
             if (!ExecuteRequest(sRequest, ref sResponse))
@@ -111,8 +130,7 @@ namespace Alchemy
         private DataSet String2DataSet(ref string XMLResponse)
         {
             // The response goes through a temporary file because ReadXml is given a file name
-            // here. The file is deleted only when ReadXml succeeds; if it throws, the temp file
-            // stays on disk.
+            // here. The file is deleted whether ReadXml succeeds or throws.
             string sFilename = System.IO.Path.GetTempFileName();
             StreamWriter sw = File.CreateText(sFilename);
             sw.WriteLine(XMLResponse);
@@ -122,10 +140,15 @@ namespace Alchemy
             // only when the response contains that element. Otherwise the Tables indexer returns
             // null.
             DataSet ds = new DataSet();
-            ds.ReadXml(sFilename);
-
-            if (File.Exists(sFilename))
-                File.Delete(sFilename);
+            try
+            {
+                ds.ReadXml(sFilename);
+            }
+            finally
+            {
+                if (File.Exists(sFilename))
+                    File.Delete(sFilename);
+            }
 
             return ds;
         }

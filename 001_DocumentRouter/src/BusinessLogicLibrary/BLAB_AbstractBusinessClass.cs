@@ -12,7 +12,6 @@ namespace BusinessLogicLibrary
     public class BLAB_AbstractBusinessClass
     {
         protected static string sError = "";
-        static HashAlgorithm mHASH;
 
         public BLAB_AbstractBusinessClass()
         {
@@ -104,10 +103,11 @@ namespace BusinessLogicLibrary
 
         public static string HashPassword(string Password)
         {
-            mHASH = SetHash();
+            // A hash object of this call's own: the object is not safe to share between requests.
+            HashAlgorithm hash = SetHash();
 
             byte[] Passwort = System.Text.Encoding.UTF8.GetBytes(Password);
-            byte[] PasswortHash = mHASH.ComputeHash(Passwort);
+            byte[] PasswortHash = hash.ComputeHash(Passwort);
             return Convert.ToBase64String(PasswortHash);
 
         }
@@ -204,8 +204,9 @@ namespace BusinessLogicLibrary
             try
             {
                 data = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(value.Split(Convert.ToChar("-"))[0]));
-                hash = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(value.Split(Convert.ToChar("-"))[1]));
-                newHash = System.Text.Encoding.UTF8.GetString(mac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(data)));
+                // The MACs are compared as base64, byte for byte.
+                hash = Convert.ToBase64String(Convert.FromBase64String(value.Split(Convert.ToChar("-"))[1]));
+                newHash = Convert.ToBase64String(mac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(data)));
 
                 if (hash != newHash)
                     throw new ArgumentException("Hash value does not match");
@@ -232,7 +233,7 @@ namespace BusinessLogicLibrary
 
             val = val.Replace("&quot;", "\"");
             val = val.Replace("&Quot;", "\"");
-            val = val.Replace("&QUoT", "&\"");
+            val = val.Replace("&QUOT;", "\"");
 
             return val;
         }

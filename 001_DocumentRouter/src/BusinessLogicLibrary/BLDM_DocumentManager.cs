@@ -503,6 +503,7 @@ namespace BusinessLogicLibrary
 
                         // Append the emailaddress
                         sCurrentSendTo += sNewSendTo.Trim();
+                        arrExistingSendTo = sCurrentSendTo.Split(';');
                         bStringChanged = true;
                     }
                 }
@@ -510,7 +511,11 @@ namespace BusinessLogicLibrary
                 // Check if a update is required
                 if (bStringChanged)
                 {
-                    alch.PutFieldValue(ref pItem, sendToField, sCurrentSendTo);
+                    if (!alch.PutFieldValue(ref pItem, sendToField, sCurrentSendTo))
+                    {
+                        sError = string.Format("Error Store Field '{0}', {1}", sendToField, alch.GetError());
+                        return false;
+                    }
 
                     // Update the SendDate field
                     string sendDateField = BLSA_SessionManager.GetAppSetting(page, "SendDateField");
@@ -564,7 +569,11 @@ namespace BusinessLogicLibrary
                 }
 
                 // Clear the string
-                alch.PutFieldValue(ref pItem, sendToField, "");
+                if (!alch.PutFieldValue(ref pItem, sendToField, ""))
+                {
+                    sError = string.Format("Error Store Field '{0}', {1}", sendToField, alch.GetError());
+                    return false;
+                }
 
                 return true;
             }

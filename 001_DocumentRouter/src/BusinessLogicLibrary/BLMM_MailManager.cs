@@ -162,7 +162,9 @@ namespace BusinessLogicLibrary {
                 }
                 SmtpClient smptClient = new SmtpClient();
                 smptClient.Host = SMTPServer;
-                smptClient.Send(mail);
+                using (mail)
+                using (smptClient)
+                    smptClient.Send(mail);
                 return true;
             }
             catch (Exception e)

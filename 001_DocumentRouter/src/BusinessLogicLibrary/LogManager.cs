@@ -31,6 +31,10 @@ namespace BusinessLogicLibrary
         /// both read this one field.
         /// </summary>
         static string sError = "";
+        /// <summary>
+        /// Taken by AddLogAction: one action at a time changes the cached log and writes its file.
+        /// </summary>
+        static readonly object logLock = new object();
         public static string Filename
         {
             get
@@ -70,9 +74,9 @@ namespace BusinessLogicLibrary
         }
 
         /// <summary>
-        /// Only files whose first row is on or before dateFrom and whose last row is on or after
-        /// dateEnd are merged, so each file must cover the whole range. Rows are assumed to be
-        /// stored in date order.
+        /// dateFrom is the later and dateEnd the earlier end of the range (ActionReport passes them
+        /// so). Files whose first row is on or before dateFrom and whose last row is on or after
+        /// dateEnd overlap the range and are merged. Rows are assumed to be stored in date order.
         /// </summary>
         static DataSet GetActionLog(Page page, DateTime dateFrom, DateTime dateEnd)
         {
@@ -409,6 +413,7 @@ namespace BusinessLogicLibrary
                                                  , string sDatabase, string sItemID
                                                  , IList<LogField> fields)
         {
+            lock (logLock)
             try
             {
                 DataSet dsLog = GetActionLog(page);

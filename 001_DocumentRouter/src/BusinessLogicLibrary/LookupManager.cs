@@ -272,7 +272,7 @@ namespace BusinessLogicLibrary
       if (dsLookup != null)
       {
         // select only those that have the "HelpOnly == true"
-        DataRow[] rows = dsLookup.Tables["Lookups"].Select((bOnlyHelp ? "ShowInHelp = 1" : ""));
+        DataRow[] rows = dsLookup.Tables["Lookups"].Select((bOnlyHelp ? "ShowInHelp = true" : ""));
         sNames = new string[rows.Length];
         for (int i = 0; i < sNames.Length; i++)
         {
@@ -373,9 +373,16 @@ namespace BusinessLogicLibrary
         sName = page.Server.MapPath(sName);
       }
       dsLookup.AcceptChanges();
-      // The write is not caught, so an unwritable file throws to the caller after the row has
-      // already been added to the session copy.
-      dsLookup.WriteXml(sName, XmlWriteMode.WriteSchema);
+      // An unwritable file throws to the caller, and the row leaves the session copy again.
+      try
+      {
+        dsLookup.WriteXml(sName, XmlWriteMode.WriteSchema);
+      }
+      catch
+      {
+        dsLookup.Tables["Lookups"].Rows.Remove(drNew);
+        throw;
+      }
       return true;
     }
     #endregion

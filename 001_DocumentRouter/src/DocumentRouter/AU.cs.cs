@@ -436,8 +436,7 @@ namespace DocumentRouter
 							return "";
 						}
 						// Output is dd-MM-yyyy, for example 5 March 2024 gives "05-03-2024". The
-						// setter parses with DateTime.Parse under the current culture, so feeding
-						// this output back in may read day and month swapped or fail.
+						// setter reads this form back as it is, whatever the current culture.
 						DateTime temp = ((Dorlator.WebControls.CCDatePicker)control).GetDate();					 
 						string sTemp = temp.ToString("dd-MM-yyyy");
 						return sTemp;
@@ -518,7 +517,10 @@ namespace DocumentRouter
 							return;
 						}
 
-						DateTime temp = DateTime.Parse(sValue);
+						// The getter's own dd-MM-yyyy form first, any other date in the current culture.
+						DateTime temp;
+						if (!DateTime.TryParseExact(sValue, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out temp))
+							temp = DateTime.Parse(sValue);
 						((Dorlator.WebControls.CCDatePicker)control).SetDate(temp);
 						return;
 

@@ -638,6 +638,7 @@ namespace DocumentRouter
                         {
                             bFirst = false;
                             //Write header info
+                            sContent.Append("<thead><tr>");
                             for (int i = 0; i < rdr.FieldCount; i++)
                             {
                                 sContent.Append("<th>" + HttpUtility.HtmlEncode(rdr.GetName(i)) + "</th>");

@@ -135,10 +135,9 @@ namespace BusinessLogicLibrary
                 }
 
                 // Every successful change is saved straight to the file. That makes the file newer
-                // than the stamp in this session, so the next GetSettings call reloads it.
-                SaveAppSettingsXML(page);
-
-                return true;
+                // than the stamp in this session, so the next GetSettings call reloads it. A failed
+                // save returns false.
+                return SaveAppSettingsXML(page);
             }
             catch
             {
@@ -821,7 +820,7 @@ namespace BusinessLogicLibrary
                     bAllowHelp = false;
                     bAllowActionReport = false;
 
-                    string sCond = string.Format("Group = 1");
+                    string sCond = string.Format("Group = true");
                     System.Data.DataRow[] rows = GetTable(page, "Authorization").Select(sCond);
                     if (rows.Length > 0)
                     { 
@@ -1060,8 +1059,8 @@ namespace BusinessLogicLibrary
         public static AlchemyClient GetAlchemy(Page page)
         {
             // The client is built once per application and shared by every session. The null check
-            // runs outside the lock, so two requests arriving together can both build a client.
-            // Application.Add then keeps more than one entry under the same key.
+            // runs outside the lock, so two requests arriving together can both build a client;
+            // under the lock only the first one is kept.
             if (page.Application["ALCHEMY"] == null)
             { 
                 String sLicense = GetAppSetting(page, "AlchemyLicense");
@@ -1112,7 +1111,8 @@ namespace BusinessLogicLibrary
                 }
                 auClientIndexStation.PutOptionString("Search", "SearchUnbuilt", "1");
                 page.Application.Lock();
-                page.Application.Add("ALCHEMY", auClientIndexStation);
+                if (page.Application["ALCHEMY"] == null)
+                    page.Application.Add("ALCHEMY", auClientIndexStation);
                 page.Application.UnLock();
             }
             return (AlchemyClient)page.Application["ALCHEMY"];

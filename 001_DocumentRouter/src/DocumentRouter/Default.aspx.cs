@@ -691,7 +691,10 @@ namespace DocumentRouter
                     BLDM_DocumentManager.AddToSendTo(this.Page, GetSrcItemDBPath(), GetSelectedItemID(), emailaddress);
                 }
             }
-            BLDM_DocumentManager.MarkDocumentAsSend(this, GetSrcItemDBPath(), Convert.ToInt32(GetSelectedItemID()), ref sError);
+            if (!BLDM_DocumentManager.MarkDocumentAsSend(this, GetSrcItemDBPath(), Convert.ToInt32(GetSelectedItemID()), ref sError) && sError != "")
+            {
+                this.SetError("Kan document niet markeren als verzonden, probeer het later nogmaals.", sError);
+            }
             if (SelectedNextItem(true))
             {
                 this.RefreshDoc();
@@ -861,7 +864,10 @@ namespace DocumentRouter
             }
 
             string sError = "";
-            BLDM_DocumentManager.MarkDocumentAsSend(this, sDestDB, Convert.ToInt32(sDestID), ref sError);
+            if (!BLDM_DocumentManager.MarkDocumentAsSend(this, sDestDB, Convert.ToInt32(sDestID), ref sError) && sError != "")
+            {
+                this.SetError("Kan document niet markeren als verzonden, probeer het later nogmaals.", sError);
+            }
             btnTab_Click(btnTabLocation, null);
 
             if (this.SelectedNextItem(true))
@@ -1307,7 +1313,10 @@ namespace DocumentRouter
             string sError = "";
             string sSelDBPath = GetSrcItemDBPath();
             if (sSelDBPath == "") return;
-            BLDM_DocumentManager.BuildDatabase(this, sSelDBPath, ref sError);
+            if (!BLDM_DocumentManager.BuildDatabase(this, sSelDBPath, ref sError) && sError != "")
+            {
+                this.SetError("Fout met verversen database. Probeer het later nogmaals of neem contact op met uw beheerder.", "Error in refresh button: BuildDatabase(): " + sError);
+            }
             if (!ReportPane1.ShowReport())
             {
                 sError = ReportPane1.GetError;

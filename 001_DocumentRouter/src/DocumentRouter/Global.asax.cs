@@ -10,7 +10,8 @@ namespace DocumentRouter
 	{
 		private System.ComponentModel.IContainer components = null;
 
-        int nCurrentSessions = 0;
+        // One count for every instance of the application, each new session counted once.
+        static int nCurrentSessions = 0;
 
 		public Global()
 		{
@@ -56,7 +57,7 @@ namespace DocumentRouter
             try
             {
                 Exception exc = Server.GetLastError();
-                Session.Add("LastError", exc.InnerException);
+                Session.Add("LastError", exc.InnerException ?? exc);
                 Server.ClearError();
                 Server.Transfer("ErrorPage.aspx");
             }

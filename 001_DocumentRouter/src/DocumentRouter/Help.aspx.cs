@@ -99,7 +99,7 @@ namespace DocumentRouter
             dpLookup.Items.Clear();
             // Only lookups with ShowInHelp = 1 are listed, sorted by name. The FindByValue check
             // drops rows with a duplicate LookupID, and the first one in name order is kept.
-            DataRow[] rows = BLSA_SessionManager.GetTable(this, "Lookups").Select("ShowInHelp = 1", "LookupName");
+            DataRow[] rows = BLSA_SessionManager.GetTable(this, "Lookups").Select("ShowInHelp = true", "LookupName");
             foreach (DataRow row in rows)
             {
                 string sValue = row["LookupName"].ToString();

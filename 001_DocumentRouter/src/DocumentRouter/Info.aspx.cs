@@ -109,7 +109,7 @@ namespace DocumentRouter
 					AddLine(ref outputTable, "User Authorisations", "Not listed");
 				}
 
-				string sFilter = string.Format("Group = 1", new object[0]);
+				string sFilter = string.Format("Group = true", new object[0]);
 
 				DataRow[] rows = BLSA_SessionManager.GetTable(this, "Authorization").Select(sFilter);
 				if (rows.Length > 0)
@@ -140,6 +140,10 @@ namespace DocumentRouter
 									perms += ", Help";
 								if (bActionReport)
 									perms += ", ActionReport";
+							}
+							else
+							{
+								perms = "Not listed";
 							}
 							AddLine(ref outputTable, "&nbsp;User is member of", Server.HtmlEncode(row["Name"].ToString()) + " (" + perms + ")");
 						}

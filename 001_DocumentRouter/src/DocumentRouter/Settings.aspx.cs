@@ -51,6 +51,13 @@ namespace DocumentRouter {
   
 		protected string sSettingsFile = "";
 		protected string sLookupFile = "";
+		private bool m_bAdmin = false;
+
+		protected override void RaisePostBackEvent(IPostBackEventHandler sourceControl, string eventArgument) {
+			if (m_bAdmin || sourceControl == btnDocRouter || sourceControl == btnLogOut) {
+				base.RaisePostBackEvent(sourceControl, eventArgument);
+			}
+		}
 
 		protected void Page_Load(object sender, System.EventArgs e) {
 
@@ -81,16 +88,22 @@ namespace DocumentRouter {
 
 			if (!this.Page.IsPostBack) {
 				InitScreen();
+			}
 
-				String sUser = BusinessLogicLibrary.BLSA_SessionManager.GetUsername(this);
-				if (!BusinessLogicLibrary.BLSA_SessionManager.HasAdminPermissions(this, sUser)) {
-					ShowControls(false);
-					CCDynamicGrid1.Visible = false;
-					HideControls();
-					String sMessage = String.Format("Gebruiker '{0}' is niet geauthoriseerd voor deze pagina", sUser);
-					SetError(sMessage);
-					return;
-				}
+			// Checked on every load, postbacks included; RaisePostBackEvent hands on no other
+			// user's postback than the one that leaves the page.
+			String sUser = BusinessLogicLibrary.BLSA_SessionManager.GetUsername(this);
+			m_bAdmin = BusinessLogicLibrary.BLSA_SessionManager.HasAdminPermissions(this, sUser);
+			if (!m_bAdmin) {
+				ShowControls(false);
+				CCDynamicGrid1.Visible = false;
+				HideControls();
+				String sMessage = String.Format("Gebruiker '{0}' is niet geauthoriseerd voor deze pagina", sUser);
+				SetError(sMessage);
+				return;
+			}
+
+			if (!this.Page.IsPostBack) {
 				BuilddpArchive();
 				if (dpProfile.Items.Count == 0) {
 					BuildDpProfile();
@@ -762,7 +775,8 @@ namespace DocumentRouter {
 				foreach (DataRow dataRow in dataRows) {
 					dpProfile.Items.Add(dataRow["ProfileName"].ToString());
 				}
-			} catch {
+			} catch (Exception e) {
+				SetError("Error reading profiles: " + e.Message);
 			}
 			if (dpProfile.Visible && (dpProfile.Items.Count > 0)) {
 				sProfileFilter = String.Format("auDBFile = '{0}' and Profile = '{1}'", dpArchive.SelectedItem.Text, dpProfile.SelectedValue);

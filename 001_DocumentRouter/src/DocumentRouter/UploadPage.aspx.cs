@@ -156,6 +156,11 @@ namespace DocumentRouter
 				if (!string.IsNullOrEmpty(this.DatabaseHidden.Value) || !string.IsNullOrEmpty(this.DBPathIDHidden.Value) || 
 					!string.IsNullOrEmpty(this.ProfilesHidden.Value))
 				{
+					// Adding must be allowed, as on the first load.
+					if (BusinessLogicLibrary.BLSA_SessionManager.GetAppSetting(this, "AllowAdd").Trim().ToUpper() != "TRUE")
+					{
+						Response.Redirect("Default.aspx");
+					}
 					this.SaveUpload();
 				}
 			}

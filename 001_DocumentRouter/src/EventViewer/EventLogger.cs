@@ -42,9 +42,11 @@ namespace EventViewer
                     string smsg = sub.Message;
                 }
 
-                EventLog oEvent = new EventLog();
-                oEvent.Source = sEventSource;
-                oEvent.WriteEntry(sMessage, eType);
+                using (EventLog oEvent = new EventLog())
+                {
+                    oEvent.Source = sEventSource;
+                    oEvent.WriteEntry(sMessage, eType);
+                }
                 return true;
             }
             catch(Exception ex)

@@ -227,6 +227,11 @@ namespace GenericControls
 			}
 
 			DataTable dtSrc = oAlchemy.GetDocuments(sDbPath, ref ht);
+			if (dtSrc == null)
+			{
+				sError = "Error, Reportpane, Kan query niet uitvoeren" + oAlchemy.GetError();
+				return false;
+			}
 
 			// check sID in Src-list
 			bool bFound					  = false;
@@ -246,13 +251,13 @@ namespace GenericControls
 				}
 			}
 			// A document that is not in the unread list is still appended, so the requested
-			// document can always be shown and selected. A non-numeric sID throws from
-			// Convert.ToInt32 here, and nothing catches it.
+			// document can always be shown and selected. A non-numeric sID finds no document.
 			if (false==bFound)
 			{
 				// still add the current ID with title in the datatable
 				// check if sID is correct
-				AltaLix.Item item = oAlchemy.GetItemByDatabaseAndID(sDbPath, Convert.ToInt32(sID));
+				int nID;
+				AltaLix.Item item = int.TryParse(sID, out nID) ? oAlchemy.GetItemByDatabaseAndID(sDbPath, nID) : null;
 				if (item==null)
 				{
 					sError = string.Format("Error, Reportpane: Document '{0}' niet aanwezig in database '{1}',  Error: '{2}'",sID, sDbPath, oAlchemy.GetError());

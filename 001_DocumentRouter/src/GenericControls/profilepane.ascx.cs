@@ -203,6 +203,7 @@ namespace GenericControls
             if (sProfile == "")
                 sProfile = BLSA_SessionManager.GetAppSetting(this.Page, "ProfileField");
             tbContent.Rows.Clear();
+            m_aControls.Clear();
             tbContent.CssClass = "PaneContent";
             tbContent.Width = new Unit("100%");
             CtrlBuilder ctrl = new CtrlBuilder("Profiel", "dpProfile", CtrlTypeEnum.CtrlCombo, ref tbContent, true, "Profiel", this.Page);
@@ -640,10 +641,9 @@ namespace GenericControls
                         string[] LookUpValues = null;
                         bool bStrictLookUp = true; 
                         a.GetLookupTableValues(sPath, ctrl.LookUpTable.Substring(1), ref LookUpValues, ref bStrictLookUp);
-                        // A missing archive lookup ends the whole loop, so the lookup controls
-                        // after it are left unfilled.
+                        // A missing archive lookup leaves only this control unfilled.
                         if (LookUpValues == null)
-                            return;
+                            continue;
                         // A leading empty item lets the user leave the field blank.
                         Cbo.Items.Add(new RadComboBoxItem(""));
                         foreach (string s in LookUpValues)

@@ -138,8 +138,10 @@ public class SidLookup {
     }
 
     Marshal.FreeHGlobal(psid);
-    // Returned as DOMAIN\name. For a built-in group the domain part may be empty, which gives a
-    // leading backslash.
+    // Returned as DOMAIN\name. For a built-in group such as Everyone the domain part is empty, and
+    // the name alone is returned.
+    if (DomainName.Length == 0)
+        return pszName.ToString();
     return DomainName.ToString()+"\\"+pszName.ToString();
 }
 

@@ -408,9 +408,10 @@ namespace System
                     return true;
                 }
 
-                foreach (XmlNode node in nlSections)
+                // Count reads the whole list first, so removing nodes does not cut the walk short.
+                for (int i = nlSections.Count - 1; i >= 0; i--)
                 {
-                    xn.RemoveChild(node);
+                    xn.RemoveChild(nlSections[i]);
                 }
 
                 doc.Save(m_sFilename);

@@ -145,19 +145,11 @@ namespace Dorlator.WebControls
 		/// <returns>Date</returns>
 		public System.DateTime GetDate()
 		{
-			// Returned unchanged when Text is empty or cannot be converted, since every conversion
-			// failure is caught.
-			DateTime dtDate = new DateTime(2006, 1, 1);
-			try
-			{
-				// Uses nl-NL parsing regardless of DateFormat; this matches only for formats that
-				// culture reads the same way, such as the default "dd-MM-yyyy".
-				dtDate = Convert.ToDateTime(Text, new CultureInfo("nl-NL"));
-			}
-			catch
-			{
-			}
-			return dtDate;
+			// Text that is empty or cannot be converted throws FormatException to the caller, so
+			// a missing or bad date is never taken for the chosen one.
+			// Uses nl-NL parsing regardless of DateFormat; this matches only for formats that
+			// culture reads the same way, such as the default "dd-MM-yyyy".
+			return Convert.ToDateTime(Text, new CultureInfo("nl-NL"));
 		}
 
 		#endregion

@@ -178,7 +178,7 @@ namespace Dorlator.WebControls
 			else
 			{
 				m_Image.Visible = true;
-				m_Image.Attributes.Add("onclick", "try { SetDefaultValue('" + m_TextBox.ClientID + "', '" + m_sDefaultValue + "'); } catch(e){ }");
+				m_Image.Attributes.Add("onclick", "try { SetDefaultValue('" + m_TextBox.ClientID + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(m_sDefaultValue) + "'); } catch(e){ }");
 				m_Image.AlternateText = "Klik om te vullen met: " + m_sDefaultValue;
 				m_Image.ToolTip = "";
 				m_Image.Attributes.Add("onmouseenter", "try { SetDefaultTooltip('" + m_Image.ClientID + "'); } catch(e){ }");
