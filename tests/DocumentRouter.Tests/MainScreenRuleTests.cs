@@ -127,6 +127,30 @@ namespace DocumentRouter.Tests
             jan.Get("Default.aspx");
             Assert.Contains("id=\"btnHelp\"", jan.Page);
             Assert.Contains("id=\"btnTabAdd\"", jan.Page);
+
+            // Without the help right of its group, Help stays closed to jan, on its postbacks too.
+            SetGroupHelp(null);
+            try
+            {
+                jan.Get("Help.aspx");
+                jan.Click("btnRefresh");
+                Assert.Equal("Gebruiker 'DOCROUTER\\jan' is niet geauthoriseerd voor deze pagina", jan.Text("lblError"));
+                Assert.DoesNotContain("CCDynamicGrid1", jan.Page);
+            }
+            finally
+            {
+                SetGroupHelp("on");
+            }
+        }
+
+        /// <summary>The administrator sets the help right of the Medewerkers group: "on", or null for off.</summary>
+        private static void SetGroupHelp(string allowed)
+        {
+            var admin = new Browser("DOCROUTER\\beheer", "beheer");
+            admin.Get("Settings.aspx");
+            admin.Click("btnAdmin");
+            admin.PostBack("CCDynamicGrid1", Regex.Match(admin.Page, "<td>DOCROUTER\\\\Medewerkers</td>.*?(Edit:\\d+)", RegexOptions.Singleline).Groups[1].Value);
+            admin.PostBack("CCDynamicGrid1", "SaveEdit", "CCDynamicGrid1$f9", allowed);
         }
     }
 }

@@ -151,12 +151,18 @@ namespace DocumentRouter.Tests
             return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
         }
 
-        /// <summary>Posts the page back with its fields, changed by the pairs given (name, value, name, value...).</summary>
+        /// <summary>Posts the page back with its fields, changed by the pairs given (name, value, name, value...);
+        /// a null value leaves the field out, as an unchecked box.</summary>
         public HttpResponseMessage Post(params string[] changes)
         {
             Dictionary<string, string> fields = Fields();
             for (int i = 0; i + 1 < changes.Length; i += 2)
-                fields[changes[i]] = changes[i + 1];
+            {
+                if (changes[i + 1] == null)
+                    fields.Remove(changes[i]);
+                else
+                    fields[changes[i]] = changes[i + 1];
+            }
             return Read(client.PostAsync(url, new FormUrlEncodedContent(fields)).Result);
         }
 

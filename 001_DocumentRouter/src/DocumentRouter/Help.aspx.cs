@@ -34,6 +34,16 @@ namespace DocumentRouter
 
         protected string sLookupFile = "";
         protected string m_sWarning = "";
+        private bool m_bHelp = false;
+
+        /// <summary>Hands on the postbacks of a user with help permission, and anyone's that leaves the page.</summary>
+        protected override void RaisePostBackEvent(IPostBackEventHandler sourceControl, string eventArgument)
+        {
+            if (m_bHelp || sourceControl == btnDocRouter || sourceControl == btnLogOut)
+            {
+                base.RaisePostBackEvent(sourceControl, eventArgument);
+            }
+        }
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
@@ -70,22 +80,28 @@ namespace DocumentRouter
             if (!this.Page.IsPostBack)
             {
                 InitScreen();
+            }
 
-                //***********************************************//
-                string strUsername = BLSA_SessionManager.GetUsername(this);
+            //***********************************************//
+            string strUsername = BLSA_SessionManager.GetUsername(this);
 
-                // Users without help permission get the error label and no grid. The return skips
-                // ShowControls at the end, so the grid stays hidden.
-                if (!BLSA_SessionManager.HasHelpPermissions(this, strUsername)) // Help permission test 
-                {
-                    ShowControls(false);
-                    CCDynamicGrid1.Visible = false;
-                    HideControls();
-                    string strError = string.Format("Gebruiker '{0}' is niet geauthoriseerd voor deze pagina", strUsername);
-                    SetError(strError);
-                    return;
-                }
+            // Users without help permission get the error label and no grid, on postbacks too. The
+            // return skips ShowControls at the end, so the grid stays hidden, and
+            // RaisePostBackEvent hands on no other postback of theirs than the one that leaves the
+            // page.
+            m_bHelp = BLSA_SessionManager.HasHelpPermissions(this, strUsername);
+            if (!m_bHelp) // Help permission test 
+            {
+                ShowControls(false);
+                CCDynamicGrid1.Visible = false;
+                HideControls();
+                string strError = string.Format("Gebruiker '{0}' is niet geauthoriseerd voor deze pagina", strUsername);
+                SetError(strError);
+                return;
+            }
 
+            if (!this.Page.IsPostBack)
+            {
                 BuilddpLookup();
             }
 
@@ -97,7 +113,7 @@ namespace DocumentRouter
         private void BuilddpLookup()
         {
             dpLookup.Items.Clear();
-            // Only lookups with ShowInHelp = 1 are listed, sorted by name. The FindByValue check
+            // Only lookups with ShowInHelp set are listed, sorted by name. The FindByValue check
             // drops rows with a duplicate LookupID, and the first one in name order is kept.
             DataRow[] rows = BLSA_SessionManager.GetTable(this, "Lookups").Select("ShowInHelp = true", "LookupName");
             foreach (DataRow row in rows)

@@ -53,6 +53,7 @@ namespace DocumentRouter {
 		protected string sLookupFile = "";
 		private bool m_bAdmin = false;
 
+		/// <summary>Hands on an administrator's postbacks, and anyone's that leaves the page.</summary>
 		protected override void RaisePostBackEvent(IPostBackEventHandler sourceControl, string eventArgument) {
 			if (m_bAdmin || sourceControl == btnDocRouter || sourceControl == btnLogOut) {
 				base.RaisePostBackEvent(sourceControl, eventArgument);
