@@ -23,9 +23,9 @@ rm -rf "$RUN"
 mkdir -p "$RUN/site/bin" "$RUN/AlchemyWeb/bin" "$RUN/mail/tmp" "$RUN/mail/new" "$RUN/mail/cur" "$RUN/eventlog" "$RUN/logs"
 # The site: the web root without its sources, the assemblies, and the stand-ins in place of what
 # these machines lack (the archive engine stand-in replaces the interop build).
-cp -r 001_DocumentRouter/src/. "$RUN/site/"
+cp -r DocumentRouter/src/. "$RUN/site/"
 find "$RUN/site" -name '*.cs' -delete
-cp 001_DocumentRouter/bin/Debug/net48/*.dll stubs/SignIn/bin/Debug/net48/SignIn.dll "$RUN/site/bin/"
+cp DocumentRouter/bin/Debug/net48/*.dll stubs/SignIn/bin/Debug/net48/SignIn.dll "$RUN/site/bin/"
 cp stubs/AltaLix/bin/Debug/net48/Interop.AltaLix.dll "$RUN/site/bin/"
 cp stubs/AlchemyWeb/*.aspx stubs/AlchemyWeb/web.config "$RUN/AlchemyWeb/"
 cp stubs/AltaLix/bin/Debug/net48/Interop.AltaLix.dll stubs/SignIn/bin/Debug/net48/SignIn.dll "$RUN/AlchemyWeb/bin/"
