@@ -13,7 +13,7 @@ namespace AltaLix {
     /// </summary>
     [GuidAttribute("21BF4DFF-7ADD-4620-B69D-43F3ABD565E8")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IVhList : System.Collections.IEnumerable {
         
         /// <summary>
@@ -25,7 +25,7 @@ namespace AltaLix {
         [return: MarshalAsAttribute(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a" +
             "3a")]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
-        [TypeLibFuncAttribute(((short)(1)))]
+        [TypeLibFuncAttribute(TypeLibFuncFlags.FRestricted)]
         new System.Collections.IEnumerator GetEnumerator();
     }
     
@@ -36,7 +36,7 @@ namespace AltaLix {
     [GuidAttribute("EEA0B49A-5CFD-4B21-9DFD-DCAD44306E6E")]
     [DefaultMemberAttribute("This")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ISearchGroup {
         
         /// <summary>
@@ -58,14 +58,14 @@ namespace AltaLix {
     
     [GuidAttribute("5C6C5D4D-2B2D-46CA-95B2-089AC616A15D")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ISearchGroups : System.Collections.IEnumerable {
         
         [DispId(-4)]
         [return: MarshalAsAttribute(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a" +
             "3a")]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
-        [TypeLibFuncAttribute(((short)(1)))]
+        [TypeLibFuncAttribute(TypeLibFuncFlags.FRestricted)]
         new System.Collections.IEnumerator GetEnumerator();
         
         /// <summary>
@@ -88,7 +88,7 @@ namespace AltaLix {
     /// </summary>
     [GuidAttribute("FFA466CA-F721-4BB3-A3DD-D3B520768485")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IScan {
         
         /// <summary>
@@ -135,7 +135,7 @@ namespace AltaLix {
     
     [GuidAttribute("CBBC7E2E-12A1-4391-BBF2-3627F6DCAC23")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IScanEx {
         
         /// <summary>
@@ -161,7 +161,7 @@ namespace AltaLix {
     
     [GuidAttribute("B5B88059-77F4-41EF-A156-CB0EC2D21CD8")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IWordWheel {
         
         /// <summary>
@@ -204,7 +204,7 @@ namespace AltaLix {
     
     [GuidAttribute("37CED5AA-F8C9-42FB-AC6A-479D1960C8F7")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ITreeView {
         
         [DispId(30)]
@@ -251,7 +251,7 @@ namespace AltaLix {
     
     [GuidAttribute("9945931C-21AE-4A4F-9BAF-3BBFA07A7F64")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ITreeViewEx {
         
         /// <summary>
@@ -265,7 +265,7 @@ namespace AltaLix {
     
     [GuidAttribute("94A1A136-7342-4771-A670-04536406D2D1")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IVh {
         
         [DispId(7)]
@@ -284,7 +284,7 @@ namespace AltaLix {
     
     [GuidAttribute("6E92492B-63E7-48B1-88E6-6859D6AD214A")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IViewer {
         
         [DispId(30)]
@@ -309,7 +309,7 @@ namespace AltaLix {
         /// </summary>
         [DispId(33)]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
-        [TypeLibFuncAttribute(((short)(1)))]
+        [TypeLibFuncAttribute(TypeLibFuncFlags.FRestricted)]
         void ViewRemoteFile([InAttribute()] [MarshalAsAttribute(UnmanagedType.BStr)] string Path, [InAttribute()] [MarshalAsAttribute(UnmanagedType.Interface)] IViewerCallback ViewerCallback);
         
         [DispId(34)]
@@ -331,7 +331,7 @@ namespace AltaLix {
         /// </summary>
         [DispId(50)]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
-        [TypeLibFuncAttribute(((short)(1)))]
+        [TypeLibFuncAttribute(TypeLibFuncFlags.FRestricted)]
         void SetOverlayPage([InAttribute()] short Page, [InAttribute()] [MarshalAsAttribute(UnmanagedType.BStr)] string szImage, [InAttribute()] short cxChar, [InAttribute()] short cyChar, [InAttribute()] short rcDataLeft, [InAttribute()] short rcDataTop, [InAttribute()] short rcDataRight, [InAttribute()] short rcDataBottom, [InAttribute()] short rcImageLeft, [InAttribute()] short rcImageTop, [InAttribute()] short rcImageRight, [InAttribute()] short rcImageBottom, [InAttribute()] [MarshalAsAttribute(UnmanagedType.BStr)] string fontFamily, [InAttribute()] short fontPoint, [InAttribute()] short fontAttr, [InAttribute()] int color);
     }
     
@@ -340,7 +340,7 @@ namespace AltaLix {
     /// interface to serve the viewer's callbacks.
     /// </summary>
     [GuidAttribute("EE9F12B9-653A-4D7F-877D-B1E0FE3429DB")]
-    [TypeLibTypeAttribute(((short)(4672)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FRestricted | TypeLibTypeFlags.FDual)]
     [ComImportAttribute()]
     public interface IViewerCallback {
         
@@ -359,7 +359,7 @@ namespace AltaLix {
     /// </summary>
     [GuidAttribute("7E7D1D44-339D-4041-94B2-3AB622FF7119")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ITransaction {
         
         [DispId(1)]
@@ -373,14 +373,14 @@ namespace AltaLix {
     
     [GuidAttribute("B913B388-6BF3-4EF5-A687-C4C5B8EB8ED2")]
     [ComImportAttribute()]
-    [TypeLibTypeAttribute(((short)(4160)))]
+    [TypeLibTypeAttribute(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ISecurityGroups : System.Collections.IEnumerable {
         
         [DispId(-4)]
         [return: MarshalAsAttribute(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a" +
             "3a")]
         [MethodImplAttribute(MethodImplOptions.InternalCall)]
-        [TypeLibFuncAttribute(((short)(1)))]
+        [TypeLibFuncAttribute(TypeLibFuncFlags.FRestricted)]
         new System.Collections.IEnumerator GetEnumerator();
         
         /// <summary>

@@ -9,7 +9,7 @@ namespace AltaLix
     /// must stay as it is, because COM binds these members by DispId and late-bound callers bind
     /// them by name.
     /// </summary>
-    [ComImport, Guid("FB51DD38-6876-4AAF-A9C4-A36CC2257401"), TypeLibType((short) 2), ClassInterface(ClassInterfaceType.None)]
+    [ComImport, Guid("FB51DD38-6876-4AAF-A9C4-A36CC2257401"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
     public class DocumentProfileTemplateClass : IProfileTemplate, DocumentProfileTemplate
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace AltaLix
     /// Same DispId layout as DocumentProfileTemplateClass. Both share IProfileTemplate, so a DispId
     /// change must be made in both.
     /// </summary>
-    [ComImport, Guid("59345C4F-EF97-485C-8894-0B3C8C14E0B3"), ClassInterface(ClassInterfaceType.None), TypeLibType((short) 2)]
+    [ComImport, Guid("59345C4F-EF97-485C-8894-0B3C8C14E0B3"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class FolderProfileTemplateClass : IProfileTemplate, FolderProfileTemplate
     {
         [DispId(2)]

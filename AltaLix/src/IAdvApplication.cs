@@ -9,7 +9,7 @@ namespace AltaLix
     /// member order, bind each method and must match the server's type library.
     /// </summary>
     [ComImport(), DefaultMember("This"),
-    Guid("B25EC35C-E1A7-4319-92AB-505C9B2BB3F8"), TypeLibType(4096 | 64)]
+    Guid("B25EC35C-E1A7-4319-92AB-505C9B2BB3F8"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IAdvApplication : IApplication
     {
         [DispId(51)]

@@ -5,7 +5,7 @@ namespace AltaLix
     /// <summary>
     /// Extends IFrameX through IDispatch; the DispId is what identifies the method.
     /// </summary>
-    [TypeLibType(4096 | 64), Guid("52C14428-46E5-4F65-9788-7B082745CDC2"), ComImport()]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual), Guid("52C14428-46E5-4F65-9788-7B082745CDC2"), ComImport()]
     public interface IAdvFrameX : IFrameX
     {
         /// <summary>

@@ -27,7 +27,7 @@ namespace AltaLix
             // If the lookup throws, m_ConnectionPoint stays null and no list is created. The
             // caller's finally still releases the monitor, and the next add retries the lookup.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref iid, out connectionPoint);
-            this.m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+            this.m_ConnectionPoint = connectionPoint;
             // A new list on every Init. Removing the last sink sets the list to null, so an old
             // list is never reused.
             this.m_aEventSinkHelpers = new ArrayList();
@@ -86,23 +86,23 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    // Count is taken before any removal. num == 1 below therefore means the list
+                    // Count is taken before any removal. count == 1 below therefore means the list
                     // has just become empty. For example, with 3 sinks, removing one leaves 2 and
                     // keeps the connection, but with 1 sink, removal releases it.
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
                     // An empty list skips the loop. The do/while would otherwise read index 0 of
                     // an empty list.
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
                             // Sinks added for other events have a null delegate here and are
                             // skipped, even if they wrap the same method. Delegate Equals compares
                             // target and method, so a different delegate instance for the same
                             // method on the same object still matches.
-                            if (((m_aEventSinkHelper.m_BeforeCommandDelegate != null) && m_aEventSinkHelper.m_BeforeCommandDelegate.Equals(handler)))
+                            if (((sink.m_BeforeCommandDelegate != null) && sink.m_BeforeCommandDelegate.Equals(handler)))
                             {
                                 // The entry leaves the list before Unadvise. After RemoveAt the
                                 // indices past this point have shifted, which is why the loop
@@ -110,9 +110,9 @@ namespace AltaLix
                                 this.m_aEventSinkHelpers.RemoveAt(index);
                                 // Disconnects only the subscription made for this sink. Other
                                 // handlers on the same connection point stay advised.
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
                                 // Last sink gone, so the connection point is no longer needed.
-                                if (num == 1)
+                                if (count == 1)
                                 {
                                     // Releases the runtime callable wrapper held for the
                                     // connection point rather than waiting for garbage collection.
@@ -128,7 +128,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -176,18 +176,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_AfterCommandDelegate != null) && m_aEventSinkHelper.m_AfterCommandDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_AfterCommandDelegate != null) && sink.m_AfterCommandDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -197,7 +197,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -243,18 +243,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeLoginDelegate != null) && m_aEventSinkHelper.m_BeforeLoginDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeLoginDelegate != null) && sink.m_BeforeLoginDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -264,7 +264,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -310,18 +310,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_AfterLoginDelegate != null) && m_aEventSinkHelper.m_AfterLoginDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_AfterLoginDelegate != null) && sink.m_AfterLoginDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -331,7 +331,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -377,18 +377,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeEventDelegate != null) && m_aEventSinkHelper.m_BeforeEventDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeEventDelegate != null) && sink.m_BeforeEventDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -398,7 +398,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -444,18 +444,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_AfterEventDelegate != null) && m_aEventSinkHelper.m_AfterEventDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_AfterEventDelegate != null) && sink.m_AfterEventDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -465,7 +465,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -511,18 +511,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_AfterPrintDelegate != null) && m_aEventSinkHelper.m_AfterPrintDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_AfterPrintDelegate != null) && sink.m_AfterPrintDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -532,7 +532,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -578,18 +578,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeErrorDelegate != null) && m_aEventSinkHelper.m_BeforeErrorDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeErrorDelegate != null) && sink.m_BeforeErrorDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -599,7 +599,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -646,18 +646,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeMessageDelegate != null) && m_aEventSinkHelper.m_BeforeMessageDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeMessageDelegate != null) && sink.m_BeforeMessageDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -667,7 +667,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -714,18 +714,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeBuildWarningDelegate != null) && m_aEventSinkHelper.m_BeforeBuildWarningDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeBuildWarningDelegate != null) && sink.m_BeforeBuildWarningDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -735,7 +735,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -782,18 +782,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_DatabaseSelectedDelegate != null) && m_aEventSinkHelper.m_DatabaseSelectedDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_DatabaseSelectedDelegate != null) && sink.m_DatabaseSelectedDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -803,7 +803,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -850,18 +850,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_BeforeContextMenuDelegate != null) && m_aEventSinkHelper.m_BeforeContextMenuDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_BeforeContextMenuDelegate != null) && sink.m_BeforeContextMenuDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -871,7 +871,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }
@@ -917,18 +917,18 @@ namespace AltaLix
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num = this.m_aEventSinkHelpers.Count;
+                    int count = this.m_aEventSinkHelpers.Count;
                     int index = 0;
-                    if (0 < num)
+                    if (0 < count)
                     {
                         do
                         {
-                            _IApplicationEvents_SinkHelper m_aEventSinkHelper = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
-                            if (((m_aEventSinkHelper.m_OnExitDelegate != null) && m_aEventSinkHelper.m_OnExitDelegate.Equals(handler)))
+                            _IApplicationEvents_SinkHelper sink = (_IApplicationEvents_SinkHelper) this.m_aEventSinkHelpers[index];
+                            if (((sink.m_OnExitDelegate != null) && sink.m_OnExitDelegate.Equals(handler)))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(index);
-                                this.m_ConnectionPoint.Unadvise(m_aEventSinkHelper.m_dwCookie);
-                                if (num == 1)
+                                this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                                if (count == 1)
                                 {
                                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
@@ -938,7 +938,7 @@ namespace AltaLix
                             }
                             index++;
                         }
-                        while (index < num);
+                        while (index < count);
                     }
                 }
             }

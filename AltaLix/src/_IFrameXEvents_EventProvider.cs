@@ -55,7 +55,7 @@ namespace AltaLix
             // This throws if the container has no such connection point. m_ConnectionPoint then
             // stays null, and the next add tries Init again.
             m_ConnectionPointContainer.FindConnectionPoint(ref iidConnectionPoint, out connectionPoint);
-            m_ConnectionPoint = ((IConnectionPoint)(connectionPoint));
+            m_ConnectionPoint = connectionPoint;
             // Create Event Sink Helper Collection
             m_aEventSinkHelpers = new ArrayList();
         }

@@ -90,7 +90,7 @@ namespace AltaLix
                             12,
                             248}))); // _ITreeViewEvents
             m_ConnectionPointContainer.FindConnectionPoint(ref iidConnectionPoint, out connectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+            m_ConnectionPoint = connectionPoint;
             // Create Event Sink Helper Collection
             m_aEventSinkHelpers = new ArrayList();
         }

@@ -98,10 +98,10 @@ namespace AltaLix
 		/// </summary>
 		void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint1 = null;
-			Guid tempGUID = new Guid(new byte[] { 188, 144, 156, 232, 153, 41, 62, 70, 146, 8, 104, 222, 194, 26, 179, 234 });
-			this.m_ConnectionPointContainer.FindConnectionPoint(ref tempGUID, out connectionPoint1);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint1;
+			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
+			Guid interfaceId = new Guid(new byte[] { 188, 144, 156, 232, 153, 41, 62, 70, 146, 8, 104, 222, 194, 26, 179, 234 });
+			this.m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
@@ -122,15 +122,15 @@ namespace AltaLix
 					{
 						this.Init();
 					}
-					_IViewerEvents_SinkHelper helper1 = new _IViewerEvents_SinkHelper();
-					int num1 = 0;
+					_IViewerEvents_SinkHelper sinkHelper = new _IViewerEvents_SinkHelper();
+					int cookie = 0;
 					// Advise runs before the sink is stored. If it throws, nothing is added to the
 					// list and there is no cookie to undo. Adding the same delegate twice advises
 					// two sinks, so that handler is then called twice per event.
-					this.m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-					helper1.m_BeforeViewDelegate = value;
-					this.m_aEventSinkHelpers.Add(helper1);
+					this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
+					sinkHelper.m_dwCookie = cookie;
+					sinkHelper.m_BeforeViewDelegate = value;
+					this.m_aEventSinkHelpers.Add(sinkHelper);
 				}
 				finally
 				{
@@ -151,14 +151,14 @@ namespace AltaLix
 						int count = this.m_aEventSinkHelpers.Count;
 						for (int i = 0; i < count; i++)
 						{
-							_IViewerEvents_SinkHelper helper1 = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							_IViewerEvents_SinkHelper sinkHelper = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
 							// Delegate equality matches the same method on the same target. Only
 							// the first matching sink is detached, and a delegate that was never
 							// added is ignored.
-							if (helper1.m_BeforeViewDelegate != null && helper1.m_BeforeViewDelegate.Equals(value))
+							if (sinkHelper.m_BeforeViewDelegate != null && sinkHelper.m_BeforeViewDelegate.Equals(value))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(i);
-								this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								// When the last sink goes, the connection point is released and
 								// both fields are cleared. The next add then goes through Init
 								// again.
@@ -193,12 +193,12 @@ namespace AltaLix
 					{
 						this.Init();
 					}
-					_IViewerEvents_SinkHelper helper1 = new _IViewerEvents_SinkHelper();
-					int num1 = 0;
-					this.m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-					helper1.m_AfterViewDelegate = value;
-					this.m_aEventSinkHelpers.Add(helper1);
+					_IViewerEvents_SinkHelper sinkHelper = new _IViewerEvents_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
+					sinkHelper.m_dwCookie = cookie;
+					sinkHelper.m_AfterViewDelegate = value;
+					this.m_aEventSinkHelpers.Add(sinkHelper);
 				}
 				finally
 				{
@@ -215,11 +215,11 @@ namespace AltaLix
 						int count = this.m_aEventSinkHelpers.Count;
 						for (int i = 0; i < count; i++)
 						{
-							_IViewerEvents_SinkHelper helper1 = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
-							if (helper1.m_AfterViewDelegate != null && helper1.m_AfterViewDelegate.Equals(value))
+							_IViewerEvents_SinkHelper sinkHelper = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							if (sinkHelper.m_AfterViewDelegate != null && sinkHelper.m_AfterViewDelegate.Equals(value))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(i);
-								this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -249,12 +249,12 @@ namespace AltaLix
 					{
 						this.Init();
 					}
-					_IViewerEvents_SinkHelper helper1 = new _IViewerEvents_SinkHelper();
-					int num1 = 0;
-					this.m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-					helper1.m_BeforeContextMenuDelegate = value;
-					this.m_aEventSinkHelpers.Add(helper1);
+					_IViewerEvents_SinkHelper sinkHelper = new _IViewerEvents_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
+					sinkHelper.m_dwCookie = cookie;
+					sinkHelper.m_BeforeContextMenuDelegate = value;
+					this.m_aEventSinkHelpers.Add(sinkHelper);
 				}
 				finally
 				{
@@ -271,11 +271,11 @@ namespace AltaLix
 						int count = this.m_aEventSinkHelpers.Count;
 						for (int i = 0; i < count; i++)
 						{
-							_IViewerEvents_SinkHelper helper1 = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
-							if (helper1.m_BeforeContextMenuDelegate != null && helper1.m_BeforeContextMenuDelegate.Equals(value))
+							_IViewerEvents_SinkHelper sinkHelper = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							if (sinkHelper.m_BeforeContextMenuDelegate != null && sinkHelper.m_BeforeContextMenuDelegate.Equals(value))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(i);
-								this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -305,12 +305,12 @@ namespace AltaLix
 					{
 						this.Init();
 					}
-					_IViewerEvents_SinkHelper helper1 = new _IViewerEvents_SinkHelper();
-					int num1 = 0;
-					this.m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-					helper1.m_BeforeCommandDelegate = value;
-					this.m_aEventSinkHelpers.Add(helper1);
+					_IViewerEvents_SinkHelper sinkHelper = new _IViewerEvents_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
+					sinkHelper.m_dwCookie = cookie;
+					sinkHelper.m_BeforeCommandDelegate = value;
+					this.m_aEventSinkHelpers.Add(sinkHelper);
 				}
 				finally
 				{
@@ -327,11 +327,11 @@ namespace AltaLix
 						int count = this.m_aEventSinkHelpers.Count;
 						for (int i = 0; i < count; i++)
 						{
-							_IViewerEvents_SinkHelper helper1 = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
-							if (helper1.m_BeforeCommandDelegate != null && helper1.m_BeforeCommandDelegate.Equals(value))
+							_IViewerEvents_SinkHelper sinkHelper = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							if (sinkHelper.m_BeforeCommandDelegate != null && sinkHelper.m_BeforeCommandDelegate.Equals(value))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(i);
-								this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -361,12 +361,12 @@ namespace AltaLix
 					{
 						this.Init();
 					}
-					_IViewerEvents_SinkHelper helper1 = new _IViewerEvents_SinkHelper();
-					int num1 = 0;
-					this.m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-					helper1.m_AfterCommandDelegate = value;
-					this.m_aEventSinkHelpers.Add(helper1);
+					_IViewerEvents_SinkHelper sinkHelper = new _IViewerEvents_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
+					sinkHelper.m_dwCookie = cookie;
+					sinkHelper.m_AfterCommandDelegate = value;
+					this.m_aEventSinkHelpers.Add(sinkHelper);
 				}
 				finally
 				{
@@ -383,11 +383,11 @@ namespace AltaLix
 						int count = this.m_aEventSinkHelpers.Count;
 						for (int i = 0; i < count; i++)
 						{
-							_IViewerEvents_SinkHelper helper1 = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
-							if (helper1.m_AfterCommandDelegate != null && helper1.m_AfterCommandDelegate.Equals(value))
+							_IViewerEvents_SinkHelper sinkHelper = (_IViewerEvents_SinkHelper)this.m_aEventSinkHelpers[i];
+							if (sinkHelper.m_AfterCommandDelegate != null && sinkHelper.m_AfterCommandDelegate.Equals(value))
 							{
 								this.m_aEventSinkHelpers.RemoveAt(i);
-								this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);

@@ -115,7 +115,7 @@ namespace AltaLix
 						86,
 						18});
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
-			this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(connectionPoint));
+			this.m_ConnectionPoint = connectionPoint;
 			// The list starts empty each time a connection point is obtained. It is only non-null
 			// while m_ConnectionPoint is non-null.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -140,10 +140,10 @@ namespace AltaLix
 				// reaches a sink with no delegate and leaves the caller's ref values unchanged. If
 				// Advise throws, the sink never enters the list and the lock is still released by
 				// the finally block.
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_BeforeScanDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -212,10 +212,10 @@ namespace AltaLix
 				}
 				AltaLix._IScanEvents_SinkHelper sinkHelper = new AltaLix._IScanEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_AfterScanDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -269,10 +269,10 @@ namespace AltaLix
 				}
 				AltaLix._IScanEvents_SinkHelper sinkHelper = new AltaLix._IScanEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_BeforeOCRDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -435,7 +435,7 @@ namespace AltaLix
 						35,
 						185});
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
-			this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(connectionPoint));
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 		
@@ -451,10 +451,10 @@ namespace AltaLix
 				AltaLix._IAdvApplicationEvents_SinkHelper sinkHelper = new AltaLix._IAdvApplicationEvents_SinkHelper();
 				int cookie = 0;
 				// Advise precedes storing the delegate, so an early event does nothing.
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_BeforeMountRequestDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -511,10 +511,10 @@ namespace AltaLix
 				}
 				AltaLix._IAdvApplicationEvents_SinkHelper sinkHelper = new AltaLix._IAdvApplicationEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OnLsCheckoutDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -568,10 +568,10 @@ namespace AltaLix
 				}
 				AltaLix._IAdvApplicationEvents_SinkHelper sinkHelper = new AltaLix._IAdvApplicationEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OnLsCheckinDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -625,10 +625,10 @@ namespace AltaLix
 				}
 				AltaLix._IAdvApplicationEvents_SinkHelper sinkHelper = new AltaLix._IAdvApplicationEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OnLsUndoCheckoutDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -755,7 +755,7 @@ namespace AltaLix
 						182,
 						136});
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref interfaceId, out connectionPoint);
-			this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(connectionPoint));
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 		
@@ -771,10 +771,10 @@ namespace AltaLix
 				AltaLix._IBuilderEvents_SinkHelper sinkHelper = new AltaLix._IBuilderEvents_SinkHelper();
 				int cookie = 0;
 				// One sink and cookie per handler, as in the other providers.
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OnNewItemDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -830,10 +830,10 @@ namespace AltaLix
 				}
 				AltaLix._IBuilderEvents_SinkHelper sinkHelper = new AltaLix._IBuilderEvents_SinkHelper();
 				int cookie = 0;
-				this.m_ConnectionPoint.Advise(((object)(sinkHelper)), out cookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
 				sinkHelper.m_dwCookie = cookie;
 				sinkHelper.m_OnNewFolderDelegate = value;
-				this.m_aEventSinkHelpers.Add(((object)(sinkHelper)));
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
