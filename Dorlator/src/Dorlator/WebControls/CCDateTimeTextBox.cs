@@ -39,9 +39,8 @@ namespace Dorlator.WebControls
 				this.Text = datetime.ToString(m_sFormat); 
 				return true;
 			}
-			catch(Exception exp)
+			catch(Exception)
 			{
-				string f = exp.Message;
 				return false;
 			}
 		}
@@ -55,9 +54,8 @@ namespace Dorlator.WebControls
 				datetime = DateTime.ParseExact(this.Text, m_sFormat, null);
 				return true;
 			}
-			catch(Exception exp)
+			catch(Exception)
 			{
-				string f = exp.Message;
 				return false;
 			}
 		}
