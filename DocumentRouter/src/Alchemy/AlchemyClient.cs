@@ -728,7 +728,7 @@ namespace Alchemy
             {
                 // The current database is cleared first so none of the entries removed below is
                 // still referenced as current.
-                pAlchemy.CurrentDatabase = (Database) null;
+                pAlchemy.CurrentDatabase = null;
                 pAlchemyDatabases = pAlchemy.Databases;
 
 				//Going forward seems to let att the DBs reman open
@@ -2230,7 +2230,7 @@ namespace Alchemy
                                 // The scan runs from the cached ID up to LastBuiltID, then wraps
                                 // to 1 up to the cached ID. For example, cached 40 with
                                 // LastBuiltID 100 scans 40 to 99, then 1 to 39.
-                                for( int i = (int) m_lLastPurgedID; i < pAuDB.LastBuiltID; i++ )
+                                for( int i = m_lLastPurgedID; i < pAuDB.LastBuiltID; i++ )
                                 {
                                     Item pItem = pAuDB.GetItemByID(i);
                                     if( pItem != null && !pItem.IsFolder )
@@ -2290,7 +2290,7 @@ namespace Alchemy
                             
 
                             //But not if its a reserved unbuild file
-                            for( int i = (int) pAuDB.LastBuiltID + 1; i < pAuDB.LastUnbuiltID; i++ )
+                            for( int i = pAuDB.LastBuiltID + 1; i < pAuDB.LastUnbuiltID; i++ )
                             {
                                 Item pItem = pAuDB.GetItemByID(i);
                                 if( pItem != null )

@@ -619,9 +619,8 @@ namespace BusinessLogicLibrary
 
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string sError = ex.Message;
                 return false;
             }
         }

@@ -159,9 +159,8 @@ namespace DocumentRouter
                     e.Item.Cells[i].CssClass = "TableItemLink";
                 }
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
-                string s = Ex.Message;
             }
         }
 
@@ -215,33 +214,33 @@ namespace DocumentRouter
             lblHeader.Text = BLSA_SessionManager.GetAppSetting(this, "Title");
 
             string username = BLSA_SessionManager.GetUsername(this);
-            bool bAddPermission = false,
-                    bExportPermission = false,
-                    bSettingsPermission = false,
-                    bSearchPermission = false,
-                    bLPermission = false,
-                    bDelPermission = false,
-                    bPrintPermission = false,
-                    bHelpPermission = false,
-                    bWholeOrg = false;
+            bool bIsAdmin = false,
+                    bAllowAdd = false,
+                    bAllowMove = false,
+                    bAllowSendTo = false,
+                    bAllowReport = false,
+                    bAllowSearch = false,
+                    bAllowProfile = false,
+                    bAllowHelp = false,
+                    bAllowActionReport = false;
 
-            BLSA_SessionManager.HasPermissions(this, username, ref bAddPermission,
-                                                                ref bExportPermission,
-                                                                ref bSettingsPermission,
-                                                                ref bSearchPermission,
-                                                                ref bLPermission,
-                                                                ref bDelPermission,
-                                                                ref bPrintPermission,
-                                                                ref bHelpPermission,
-                                                                ref bWholeOrg);
+            BLSA_SessionManager.HasPermissions(this, username, ref bIsAdmin,
+                                                                ref bAllowAdd,
+                                                                ref bAllowMove,
+                                                                ref bAllowSendTo,
+                                                                ref bAllowReport,
+                                                                ref bAllowSearch,
+                                                                ref bAllowProfile,
+                                                                ref bAllowHelp,
+                                                                ref bAllowActionReport);
 
-            btnSettings.Visible = bAddPermission;
-            btnHelp.Visible = bHelpPermission;
-            // Without whole-organisation permission the search button is disabled and the grid
+            btnSettings.Visible = bIsAdmin;
+            btnHelp.Visible = bAllowHelp;
+            // Without the action report permission the search button is disabled and the grid
             // hidden. This is set only on the first load.
-            if (!bWholeOrg)
+            if (!bAllowActionReport)
             {
-                btnSearch.Enabled = bWholeOrg;
+                btnSearch.Enabled = bAllowActionReport;
                 dgDocs.Visible = false;
             }
 

@@ -589,9 +589,8 @@ namespace BusinessLogicLibrary
                     }
               }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string sE = e.Message;
             }
         }
         public static System.Data.DataSet GetSettings(Page page)
@@ -644,9 +643,8 @@ namespace BusinessLogicLibrary
                 dsSettings.WriteXml(sXMLFilename, System.Data.XmlWriteMode.WriteSchema);
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String sErr = e.Message;
                 return false;
             }
         }
@@ -1022,9 +1020,8 @@ namespace BusinessLogicLibrary
                 else
                     return "";
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
-				String sErr = ex.Message;
 				return "";
 			}
 		}
@@ -1050,9 +1047,8 @@ namespace BusinessLogicLibrary
                 else
                     return "";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String sErr = ex.Message;
                 return "";
             }
         }

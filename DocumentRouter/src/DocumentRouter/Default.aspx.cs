@@ -1415,9 +1415,8 @@ namespace DocumentRouter
                 linkButton2.ToolTip = strTooltip;
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                String gg = ex.Message;
             }
         }
 

@@ -600,8 +600,7 @@ namespace DocumentRouter {
 				DataTable dataTable = CCDynamicGrid1.Data;
 				dataTable.AcceptChanges();
                 if (CCDynamicGrid2.Visible) {
-                    DataTable dataTable_2 = CCDynamicGrid2.Data;
-                    dataTable_2.AcceptChanges();
+                    CCDynamicGrid2.Data.AcceptChanges();
 				}
 				DataSet dataSet = dataTable.DataSet;
 				dataSet.AcceptChanges();
@@ -631,51 +630,51 @@ namespace DocumentRouter {
 			String sTableName = CCDynamicGrid1.TableName;
 			switch (sTableName) {
                 case "Profile" : {
-						DataRow rowEditBefore = CCDynamicGrid1.GetEditRow();
-						String sCurrentProfile = rowEditBefore["ProfileName"].ToString();
-						String sId = rowEditBefore["ID"].ToString();
-						DataRow[] drRowAfters = CCDynamicGrid1.Data.Select("ID = " + sId);
-						String sNewProfile = sCurrentProfile;
-						if (drRowAfters != null && drRowAfters.Length > 0) {
-							sNewProfile = drRowAfters[0]["ProfileName"].ToString();
+						DataRow rowEdited = CCDynamicGrid1.GetEditRow();
+						String sNewProfile = rowEdited["ProfileName"].ToString();
+						String sId = rowEdited["ID"].ToString();
+						DataRow[] drRowsBefore = CCDynamicGrid1.Data.Select("ID = " + sId);
+						String sOldProfile = sNewProfile;
+						if (drRowsBefore != null && drRowsBefore.Length > 0) {
+							sOldProfile = drRowsBefore[0]["ProfileName"].ToString();
 						}
 						// standard event handler
 						CCDynamicGrid1.OnClickSaveEdit(null,e);
 
 						// Added profile update for profilefields
-						if (sNewProfile != sCurrentProfile) {
+						if (sOldProfile != sNewProfile) {
 							String sFilter = "Profile = '" + 
-								sNewProfile +
+								sOldProfile +
 								"' AND auDBFile = '" + 
 								dpArchive.SelectedItem.Text +
 								"'";
-							DataRow[] drRowAfters2 = BusinessLogicLibrary.BLSA_SessionManager.GetTable(this, "ProfileField").Select(sFilter);
-							foreach (DataRow row in drRowAfters2) {
-								row["Profile"] = sCurrentProfile;
+							DataRow[] drProfileFields = BusinessLogicLibrary.BLSA_SessionManager.GetTable(this, "ProfileField").Select(sFilter);
+							foreach (DataRow row in drProfileFields) {
+								row["Profile"] = sNewProfile;
 							}
 						}
 					}
 					break;
                 case "Archive" : {
-						DataRow rowEditBefore = CCDynamicGrid1.GetEditRow();
-						String sCurrentDBPath = rowEditBefore["auDBPath"].ToString();
-						String sId = rowEditBefore["ID"].ToString();
-						DataRow[] drRowAfters = CCDynamicGrid1.Data.Select("ID = " + sId);
-						String sNewDBPath = sCurrentDBPath;
-						if (drRowAfters != null && drRowAfters.Length > 0) {
-							sNewDBPath = drRowAfters[0]["auDBPath"].ToString();
+						DataRow rowEdited = CCDynamicGrid1.GetEditRow();
+						String sNewDBPath = rowEdited["auDBPath"].ToString();
+						String sId = rowEdited["ID"].ToString();
+						DataRow[] drRowsBefore = CCDynamicGrid1.Data.Select("ID = " + sId);
+						String sOldDBPath = sNewDBPath;
+						if (drRowsBefore != null && drRowsBefore.Length > 0) {
+							sOldDBPath = drRowsBefore[0]["auDBPath"].ToString();
 						}
 						// standard event handler
 						CCDynamicGrid1.OnClickSaveEdit(null,e);
 
 						// Added profile update for profilefields
-						if (sNewDBPath != sCurrentDBPath) {
+						if (sOldDBPath != sNewDBPath) {
 							String sFilter = "auDBPath = '" + 
-								sNewDBPath +
+								sOldDBPath +
 								"'";
-							DataRow[] drRowAfters2 = BusinessLogicLibrary.BLSA_SessionManager.GetTable(this, "Report").Select(sFilter);
-							foreach (DataRow row in drRowAfters2) {
-								row["auDBPath"] = sCurrentDBPath;
+							DataRow[] drReports = BusinessLogicLibrary.BLSA_SessionManager.GetTable(this, "Report").Select(sFilter);
+							foreach (DataRow row in drReports) {
+								row["auDBPath"] = sNewDBPath;
 							}
 						}
 					}
@@ -926,7 +925,7 @@ namespace DocumentRouter {
 					// Check if path is already in the settings file
 					bool duplicate = false;
 					foreach (DataRow dr in dtUnfilteredView.Rows) {
-						String alchemyarchive = dr["auDBPath"].ToString().ToString();
+						String alchemyarchive = dr["auDBPath"].ToString();
 
 						// Also save maximum id number
 						if (int.Parse(dr["id"].ToString()) > maxnr) {

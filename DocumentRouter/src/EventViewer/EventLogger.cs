@@ -37,9 +37,8 @@ namespace EventViewer
                     if (!EventLog.SourceExists(sEventSource))
                     { EventLog.CreateEventSource(sEventSource, sEventSource); }
                 }
-                catch (Exception sub)
+                catch (Exception)
                 {
-                    string smsg = sub.Message;
                 }
 
                 using (EventLog oEvent = new EventLog())
@@ -49,9 +48,8 @@ namespace EventViewer
                 }
                 return true;
             }
-            catch(Exception ex)
+            catch(Exception)
             {
-                string msg = ex.Message;
                 return false;
             }
         }

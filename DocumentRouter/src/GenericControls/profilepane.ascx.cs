@@ -349,7 +349,7 @@ namespace GenericControls
             AlchemyClient a = BLSA_SessionManager.GetAlchemy(this.Page);
             if (!a.GetFieldNames(sPath, ref pDataTable))
                 return;
-            DataTable dtOrder = (DataTable)BLSA_SessionManager.GetTable(this.Page, "ProfileOrder");
+            DataTable dtOrder = BLSA_SessionManager.GetTable(this.Page, "ProfileOrder");
             // Field order comes from the session "ProfileOrder" table, filtered on the lowercased
             // file name and sorted by its Order column. A field is placed only when exactly one
             // field definition matches. Matched rows are removed so the loop that follows adds
@@ -608,7 +608,7 @@ namespace GenericControls
             this.dpProfile().Items.Clear();
             m_dpProfile.Visible = true;
             string sFile = GetAuDbFile(sPath);
-            DataTable dtProfile = (DataTable)BLSA_SessionManager.GetTable(this.Page, "Profile");
+            DataTable dtProfile = BLSA_SessionManager.GetTable(this.Page, "Profile");
 
             string sSearch = "auDBFile = '" + sFile + "'";
             DataRow[] drProfile = BLSA_SessionManager.GetTable(Page, "Profile").Select(sSearch);
@@ -649,19 +649,19 @@ namespace GenericControls
                         foreach (string s in LookUpValues)
                             Cbo.Items.Add(new RadComboBoxItem(s, s));
                         // For archive tables custom text is allowed only when the table is not
-                        // strict. The local lookup branch below sets it from bStrict directly.
+                        // strict. The local lookup branch below sets it from the lookup's CanEdit.
                         Cbo.AllowCustomText = !bStrictLookUp;
                         Cbo.Filter = RadComboBoxFilter.Contains;
                     }
                     else
                     {
-                        bool bStrict = false;
-                        DataRow[] drTable = BusinessLogicLibrary.LookupManager.GetLookupValues(this.Page, ctrl.LookUpTable, out bStrict);
+                        bool bCanEdit = false;
+                        DataRow[] drTable = BusinessLogicLibrary.LookupManager.GetLookupValues(this.Page, ctrl.LookUpTable, out bCanEdit);
 
                         Cbo.Items.Add(new RadComboBoxItem(""));
                         foreach (DataRow dr in drTable)
                             Cbo.Items.Add(new RadComboBoxItem(dr["Text"].ToString(), dr["Value"].ToString()));
-                        Cbo.AllowCustomText = bStrict;
+                        Cbo.AllowCustomText = bCanEdit;
                         Cbo.Filter = RadComboBoxFilter.Contains;
                     }
                 }
@@ -698,7 +698,7 @@ namespace GenericControls
                 HideControls();
                 return;
             }
-            DataTable dtProfileFields = (DataTable)BLSA_SessionManager.GetTable(this.Page, "ProfileField");
+            DataTable dtProfileFields = BLSA_SessionManager.GetTable(this.Page, "ProfileField");
 
             string sSearch = string.Format("Profile = '{0}' AND auDBFile = '{1}'", sProfile, sFile);
             DataRow[] drFields = dtProfileFields.Select(sSearch);

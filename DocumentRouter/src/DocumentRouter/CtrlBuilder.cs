@@ -446,8 +446,7 @@ namespace DocumentRouter
 						{
 							return "";
 						}
-						DateTime temp1 = ((Dorlator.WebControls.CCDateTimeTextBox)control).GetDateTime();						
-						return temp1.ToString();
+						return ((Dorlator.WebControls.CCDateTimeTextBox)control).GetDateTime().ToString();
 
 					case CtrlTypeEnum.CtrlCheckBox:
 						if (((CheckBox)control).Checked == true)
@@ -531,8 +530,7 @@ namespace DocumentRouter
 							return;
 						}
 
-						DateTime temp1 = DateTime.Parse(sValue);
-						((Dorlator.WebControls.CCDateTimeTextBox)control).SetDateTime(temp1);
+						((Dorlator.WebControls.CCDateTimeTextBox)control).SetDateTime(DateTime.Parse(sValue));
 						return;
 
 					case CtrlTypeEnum.CtrlCheckBox:
