@@ -1403,16 +1403,16 @@ namespace DocumentRouter
                 {
                     return;
                 }
-                LinkButton linkButton1 = (LinkButton)e.Item.Cells[1].Controls[0];
-                linkButton1.CssClass = "TableItemLink";
+                LinkButton lnkDocID = (LinkButton)e.Item.Cells[1].Controls[0];
+                lnkDocID.CssClass = "TableItemLink";
 
                 //MouseOver for Title
-                LinkButton linkButton4 = (LinkButton)e.Item.Cells[3].Controls[0];
-                String strTooltip = linkButton4.Text;
+                LinkButton lnkFullTitle = (LinkButton)e.Item.Cells[3].Controls[0];
+                String strTooltip = lnkFullTitle.Text;
 
-                LinkButton linkButton2 = (LinkButton)e.Item.Cells[2].Controls[0];
-                linkButton2.CssClass = "TableItemLink";
-                linkButton2.ToolTip = strTooltip;
+                LinkButton lnkTitle = (LinkButton)e.Item.Cells[2].Controls[0];
+                lnkTitle.CssClass = "TableItemLink";
+                lnkTitle.ToolTip = strTooltip;
 
             }
             catch (Exception)
