@@ -35,43 +35,43 @@ namespace AltaLix
 		/// value goes back to the COM caller. With no handler set, the caller's value comes back
 		/// unchanged.
 		/// </summary>
-		public void BeforeView(Item a, ref bool b)
+		public void BeforeView(Item Item, ref bool Cancel)
 		{
 			if (this.m_BeforeViewDelegate != null)
 			{
-				this.m_BeforeViewDelegate(a, out b);
+				this.m_BeforeViewDelegate(Item, out Cancel);
 			}
 		}
 
-		public void AfterView(Item a)
+		public void AfterView(Item Item)
 		{
 			if (this.m_AfterViewDelegate != null)
 			{
-				this.m_AfterViewDelegate(a);
+				this.m_AfterViewDelegate(Item);
 			}
 		}
 
-		public void BeforeContextMenu(ref bool a)
+		public void BeforeContextMenu(ref bool Handled)
 		{
 			if (this.m_BeforeContextMenuDelegate != null)
 			{
-				this.m_BeforeContextMenuDelegate(out a);
+				this.m_BeforeContextMenuDelegate(out Handled);
 			}
 		}
 
-		public void BeforeCommand(AuVwrCmdEnum a, ref bool b)
+		public void BeforeCommand(AuVwrCmdEnum Command, ref bool Cancel)
 		{
 			if (this.m_BeforeCommandDelegate != null)
 			{
-				this.m_BeforeCommandDelegate(a, out b);
+				this.m_BeforeCommandDelegate(Command, out Cancel);
 			}
 		}
 
-		public void AfterCommand(AuVwrCmdEnum a)
+		public void AfterCommand(AuVwrCmdEnum Command)
 		{
 			if (this.m_AfterCommandDelegate != null)
 			{
-				this.m_AfterCommandDelegate(a);
+				this.m_AfterCommandDelegate(Command);
 			}
 		}
 
@@ -460,19 +460,19 @@ namespace AltaLix
 
 		public _IApplicationEvents_OnExitEventHandler m_OnExitDelegate;
 
-		public void BeforeCommand(AuCmdEnum a, ref bool b)
+		public void BeforeCommand(AuCmdEnum Command, ref bool Cancel)
 		{
 			if (this.m_BeforeCommandDelegate != null)
 			{
-				this.m_BeforeCommandDelegate(a, out b);
+				this.m_BeforeCommandDelegate(Command, out Cancel);
 			}
 		}
 
-		public void AfterCommand(AuCmdEnum a)
+		public void AfterCommand(AuCmdEnum Command)
 		{
 			if (this.m_AfterCommandDelegate != null)
 			{
-				this.m_AfterCommandDelegate(a);
+				this.m_AfterCommandDelegate(Command);
 			}
 		}
 
@@ -480,51 +480,51 @@ namespace AltaLix
 		/// The handler must assign all three strings and the flag, and all four are returned to the
 		/// COM caller.
 		/// </summary>
-		public void BeforeLogin(Database a, ref string b, ref string c, ref string d, ref bool e)
+		public void BeforeLogin(Database Database, ref string User, ref string Passw, ref string SelectedLanguage, ref bool Handled)
 		{
 			if (this.m_BeforeLoginDelegate != null)
 			{
-				this.m_BeforeLoginDelegate(a, out b, out c, out d, out e);
+				this.m_BeforeLoginDelegate(Database, out User, out Passw, out SelectedLanguage, out Handled);
 			}
 		}
 
-		public void AfterLogin(Database a)
+		public void AfterLogin(Database Database)
 		{
 			if (this.m_AfterLoginDelegate != null)
 			{
-				this.m_AfterLoginDelegate(a);
+				this.m_AfterLoginDelegate(Database);
 			}
 		}
 
-		public void BeforeEvent(AuEventEnum a, Item b, ref bool c)
+		public void BeforeEvent(AuEventEnum Event, Item Item, ref bool Cancel)
 		{
 			if (this.m_BeforeEventDelegate != null)
 			{
-				this.m_BeforeEventDelegate(a, b, out c);
+				this.m_BeforeEventDelegate(Event, Item, out Cancel);
 			}
 		}
 
-		public void AfterEvent(AuEventEnum a, Item b)
+		public void AfterEvent(AuEventEnum Event, Item Item)
 		{
 			if (this.m_AfterEventDelegate != null)
 			{
-				this.m_AfterEventDelegate(a, b);
+				this.m_AfterEventDelegate(Event, Item);
 			}
 		}
 
-		public void AfterPrint(int a, int b)
+		public void AfterPrint(int Scope, int Mode)
 		{
 			if (this.m_AfterPrintDelegate != null)
 			{
-				this.m_AfterPrintDelegate(a, b);
+				this.m_AfterPrintDelegate(Scope, Mode);
 			}
 		}
 
-		public void BeforeError(string a, ref bool b)
+		public void BeforeError(string Message, ref bool Show)
 		{
 			if (this.m_BeforeErrorDelegate != null)
 			{
-				this.m_BeforeErrorDelegate(a, out b);
+				this.m_BeforeErrorDelegate(Message, out Show);
 			}
 		}
 
@@ -532,39 +532,39 @@ namespace AltaLix
 		/// The handler must set both the result and the flag. The style and the two strings are
 		/// passed in only.
 		/// </summary>
-		public void BeforeMessage(string a, AuMsgStyleEnum b, string c, ref AuMsgResultEnum d, ref bool e)
+		public void BeforeMessage(string Message, AuMsgStyleEnum Type, string Tag, ref AuMsgResultEnum Result, ref bool Show)
 		{
 			if (this.m_BeforeMessageDelegate != null)
 			{
-				this.m_BeforeMessageDelegate(a, b, c, out d, out e);
+				this.m_BeforeMessageDelegate(Message, Type, Tag, out Result, out Show);
 			}
 		}
 
 		/// <summary>
-		/// The incoming warning value b is read-only. The handler must supply the replacement value
-		/// in c and the flag in d.
+		/// The incoming warning value WrnChoice is read-only. The handler must supply the replacement value
+		/// in Result and the flag in Show.
 		/// </summary>
-		public void BeforeBuildWarning(string a, AuBuildWrnEnum b, ref AuBuildWrnEnum c, ref bool d)
+		public void BeforeBuildWarning(string WrnText, AuBuildWrnEnum WrnChoice, ref AuBuildWrnEnum Result, ref bool Show)
 		{
 			if (this.m_BeforeBuildWarningDelegate != null)
 			{
-				this.m_BeforeBuildWarningDelegate(a, b, out c, out d);
+				this.m_BeforeBuildWarningDelegate(WrnText, WrnChoice, out Result, out Show);
 			}
 		}
 
-		public void DatabaseSelected(Database a)
+		public void DatabaseSelected(Database Database)
 		{
 			if (this.m_DatabaseSelectedDelegate != null)
 			{
-				this.m_DatabaseSelectedDelegate(a);
+				this.m_DatabaseSelectedDelegate(Database);
 			}
 		}
 
-		public void BeforeContextMenu(ref bool a)
+		public void BeforeContextMenu(ref bool Handled)
 		{
 			if (this.m_BeforeContextMenuDelegate != null)
 			{
-				this.m_BeforeContextMenuDelegate(out a);
+				this.m_BeforeContextMenuDelegate(out Handled);
 			}
 		}
 
