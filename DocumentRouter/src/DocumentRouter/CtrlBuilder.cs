@@ -438,8 +438,7 @@ namespace DocumentRouter
 						// Output is dd-MM-yyyy, for example 5 March 2024 gives "05-03-2024". The
 						// setter reads this form back as it is, whatever the current culture.
 						DateTime temp = ((Dorlator.WebControls.CCDatePicker)control).GetDate();					 
-						string sTemp = temp.ToString("dd-MM-yyyy");
-						return sTemp;
+						return temp.ToString("dd-MM-yyyy");
 
 					case CtrlTypeEnum.CtrlDateTime:
 						if (((Dorlator.WebControls.CCDateTimeTextBox)control).Text == "")

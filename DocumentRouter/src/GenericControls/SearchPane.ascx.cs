@@ -120,8 +120,7 @@ namespace GenericControls
 				{
 					return "";
 				}
-				string s = this.dgDocs.Items[this.dgDocs.SelectedIndex].Cells[4].Text;
-				return s;
+				return this.dgDocs.Items[this.dgDocs.SelectedIndex].Cells[4].Text;
 			}
 			catch (Exception)
 			{
@@ -254,8 +253,7 @@ namespace GenericControls
 				//controleer of er wel geselecteerde rijen zijn
 				LinkButton lb = (LinkButton)this.dgDocs.Items[this.dgDocs.SelectedIndex].Cells[1].Controls[0];
 				//^cell 1 is de ID kolom in de navigation datagrid
-				string text = lb.Text;
-				return text;
+				return lb.Text;
 			}
 			catch
 			{
@@ -277,8 +275,7 @@ namespace GenericControls
 				//^cell 1 is de ID kolom in de navigation datagrid
 				
 				lb = (LinkButton)this.dgDocs.Items[this.dgDocs.SelectedIndex].Cells[3].Controls[0];
-				string text = lb.Text;
-				return text;
+				return lb.Text;
 			}
 			catch
 			{

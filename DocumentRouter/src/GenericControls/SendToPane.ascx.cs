@@ -57,8 +57,7 @@ namespace GenericControls
         /// </summary>
         public string GetCurrentName()
         {
-            string value = SelectedMail.Value;
-            return value;
+            return SelectedMail.Value;
         }
 
         /// <summary>
